@@ -1,0 +1,29 @@
+using UnityEngine;
+
+/// <summary>
+/// 触发器，从time被隐藏到有具体的数字
+/// </summary>
+public class TimeTriger : MonoBehaviour
+{
+    void Awake()
+    {
+        // Power carries the 9527 offset, so this means below the cap.
+        if (!PlayerData.IsInfinitePower && PlayerData.Power < 9557)//如果体力不足满点；
+        {
+            Player.GetInstance().InitInterval();
+            // Each call adds one second of regeneration, so this one-second rate sets the clock.
+            InvokeRepeating("UpdateTime", 0, 1);//每秒调用一次UpdateTime方法；
+        }
+    }
+    void UpdateTime()
+    {
+        if (!PlayerData.IsInfinitePower && PlayerData.Power < 9557)
+        {
+            Player.GetInstance().UpdateInterval();
+        }
+        else//隐藏计时条；
+        {
+            MainUIMediator.SetTimeBarActive(false);
+        }
+    }
+}
