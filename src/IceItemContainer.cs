@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using CommonEnum;
+using static CommonEnum;
 
 /// <summary>
 /// Lays out the children whose names contain ItemPrefix as a row or column, chaining them into an

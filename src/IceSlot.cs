@@ -1,5 +1,5 @@
 using System;
-using CommonEnum;
+using static CommonEnum;
 using UnityEngine;
 /// <summary>
 /// A reel of Items linked as IceMoveItems. It rolls downward, decelerates and stops with the chosen

@@ -1,5 +1,5 @@
 using UnityEngine;
-using CommonEnum;
+using static CommonEnum;
 
 /// <summary>
 /// Spins the object every frame by rotateAngle scaled by per-axis speeds. When mouseEnabled, a
