@@ -206,13 +206,13 @@ public class AnimatorControler : MonoBehaviour {
 /// <summary>
 /// 延时执行事件
 /// </summary>
-public class DelayTime
+public static class DelayTime
 {
     /// <summary>
     /// Runs the action after delaySeconds of scaled time. The coroutine stops if its owner is
     /// disabled or destroyed.
     /// </summary>
-    public static IEnumerator DelayToDo(Action action, float delaySeconds)
+    public static IEnumerator DelayToDo(this Action action, float delaySeconds)
     {
         yield return new WaitForSeconds(delaySeconds);
         action();

@@ -140,7 +140,22 @@ public class Game : MonoBehaviour
 	public enum GameMode
 	{
 		Level,
-		Endless
+		Endless,
+		Normal = Level,
+		MyScene = Level,
+		RUSH = Level
+	}
+
+	/// <summary>
+	/// The lobby forms' names for the notifications they send.
+	/// </summary>
+	public enum GameAction
+	{
+		EnterSignInForm = Notifications.SHOW_DAILYREWARD_FORM,
+		ShowRankForm = Notifications.SHOW_RANK_FORM,
+		EnterGameScene = Notifications.LOADING_TO_GAME,
+		EnterSelectCarForm = Notifications.SHOW_SELECTCAR_FORM,
+		ReturnToMenu = Notifications.LOADING_TO_MAIN
 	}
 
 	void Awake()

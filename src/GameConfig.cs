@@ -323,4 +323,45 @@ public class GameConfig
         Hiding,
         InvincibleSprint
     }
+
+    /// <summary>
+    /// The offset stored numbers carry, the same as PlayerData.SALT.
+    /// </summary>
+    public const int ADD = PlayerData.SALT;
+
+    /// <summary>
+    /// Indexes of TIME_REWARD_LIST's second dimension (the coins row, then the prop row).
+    /// </summary>
+    public enum TimeReward
+    {
+        Coins = 0,
+        DropProps = 1
+    }
+
+    /// <summary>
+    /// Indexes of TIME_REWARD_LIST's third dimension.
+    /// </summary>
+    public enum TimeRewardItemKind
+    {
+        Kind = 0,
+        Num = 1
+    }
+
+    /// <summary>
+    /// The time reward form's names for the notifications it sends.
+    /// </summary>
+    public enum Notification
+    {
+        ShowFreeCoinsForm = Notifications.SHOW_BUY_COINS_FORM,
+        ShowLotteryForm = Notifications.SHOW_LOTTERY_FORM,
+        ShowShopForm = Notifications.SHOW_SHOP_FORM
+    }
+
+    /// <summary>
+    /// Daily mission ids by the shop's name: buying item upgrades counts as mission 3.
+    /// </summary>
+    public class DailyMissionType
+    {
+        public const int BuyItems = (int)DailyMissionManager.DailyMissionType.DMT_UpgradeCarsOrItems;
+    }
 }

@@ -385,7 +385,7 @@ public class GameUIMediator : Mediator {
     /// Fades the mask in, runs actiona at full white, fades it out, then deactivates it and runs
     /// actionb. Either action may be null.
     /// </summary>
-    public static void ShowWhiteMask(float showtime,float showdelay, Action actiona, float hidetime, float hidedelay,Action actionb){
+    public static void ShowWhiteMask(float showtime,float showdelay, Action actiona, float hidetime, float hidedelay = 0f,Action actionb = null){
 		Instance.WhiteMask.gameObject.SetActive (true);
 		Instance.WhiteMask.alpha = 0;
 		GoKitLite.instance.propertyTween(new FloatTweenPropertyLite(Instance.WhiteMask, "alpha", 1), showtime, showdelay, GoKitLiteEasing.Linear.EaseNone)

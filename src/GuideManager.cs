@@ -5,6 +5,15 @@ using UnityEngine;
 
 public class GuideManager
 {
+    /// <summary>
+    /// Guide ids of the ready form: each follows the map guide of its level (20 for level 1, 30 for level 2).
+    /// </summary>
+    public enum GuideType
+    {
+        Enter4Level = 21,
+        SelectSecondPet = 31
+    }
+
     const string GUIDE_PATH = "Guide/Guide";
     static GuideManager _Instance;
     public static GuideManager Instance

@@ -60,7 +60,7 @@ public class LevelMissionManager
     /// </summary>
     /// <param name="missionid">任务ID</param>
     /// <returns></returns>
-    public LevelMission GetCurrentMission(int missionid)
+    public LevelMission GetCurrentMission(int missionid = 0)
     {
         return CurrentMission[missionid];
     }

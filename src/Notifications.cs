@@ -66,4 +66,10 @@ public sealed class Notifications
 	public const int CLOSE_BUY_COINS_FORM = 102;
 	public const int CLOSE_BUY_POWER_FORM = 103;
 
+	// Other names the endless forms send: each is the concept it opens.
+	public const int UPDATE_RANK = SHOW_RANK_FORM;
+	public const int GOTO_MAIN_SHOP = SHOW_VIP_FORM;
+	public const int GOTO_GAMEMAIN = LOADING_TO_MAIN;
+	public const int GOTO_GAME_SCENE = LOADING_TO_SELECTCAR;
+
 }

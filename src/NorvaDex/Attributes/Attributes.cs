@@ -1,0 +1,4 @@
+// LevelDataManager imports this namespace; no member of it is used.
+namespace NorvaDex.Attributes
+{
+}

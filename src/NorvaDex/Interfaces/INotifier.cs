@@ -1,0 +1,7 @@
+namespace NorvaDex.Interfaces
+{
+    public interface INotifier
+    {
+        void SendNotification(int notificationName);
+    }
+}
