@@ -90,8 +90,8 @@ public class UIMainForm : BaseUI
             // Plays "02logo2" once, then loops "01logo1", queued to start after the first clip's
             // time.
             TitleAnimation.AddAnimation(0, "01logo1", true, TitleAnimation.Play(0, "02logo2", false).time);
-            // Clicks stay blocked until HideAnimationeEnd clears IsDelay.
-            IsDelay = true;
+            // Clicks are taken once the title is up.
+            IsDelay = false;
         }, TitleDelay));
         AboutTip.SetActive(false);
         HideNotice();

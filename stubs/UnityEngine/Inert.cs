@@ -139,16 +139,25 @@ namespace UnityEngine
         public float speed { get; set; }
     }
 
-    /// <summary>No clips are here: playing one does nothing, and asking for one gives null.</summary>
+    /// <summary>No clips are here: playing one does nothing; a state asked for by name keeps what the code sets.</summary>
     public class Animation : Behaviour
     {
+        private readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
         public bool Play() { return false; }
         public bool Play(string animation) { return false; }
         public bool Play(string animation, PlayMode mode) { return false; }
         public void CrossFade(string animation) { }
         public void Stop() { }
         public bool isPlaying { get { return false; } }
-        public AnimationState this[string name] { get { return null; } }
+        public AnimationState this[string name]
+        {
+            get
+            {
+                AnimationState state;
+                if (!states.TryGetValue(name, out state)) states[name] = state = new AnimationState();
+                return state;
+            }
+        }
     }
 
     public class Animator : Behaviour
