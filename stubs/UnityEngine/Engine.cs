@@ -187,10 +187,13 @@ namespace UnityEngine
             }
         }
 
+        private static readonly HashSet<string> reported = new HashSet<string>();
+
+        /// <summary>Keeps every exception; prints each distinct one once, as a collapsed console does.</summary>
         internal static void Report(Exception e)
         {
             errors.Add(e);
-            Console.Error.WriteLine("Exception: " + e);
+            if (reported.Add(e.ToString())) Console.Error.WriteLine("Exception: " + e);
         }
 
         private static MethodInfo FindMessage(Type type, string name, int argc)
