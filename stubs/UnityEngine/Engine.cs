@@ -1,6 +1,6 @@
 // The stand-in engine's loop (not a Unity type): it ticks frames at a fixed step and sends the
 // messages Unity sends by name (Awake, Start, FixedUpdate, Update, LateUpdate, OnDestroy,
-// OnApplicationPause/Quit), runs coroutines and Invoke calls, destroys at the end of the frame,
+// OnApplicationQuit), runs coroutines and Invoke calls, destroys at the end of the frame,
 // loads the scenes the start registered, makes blank prefabs for Resources, copies objects for
 // Instantiate, and fills a placed component's serialized fields as a scene would.
 using System;
@@ -123,14 +123,6 @@ namespace UnityEngine
         {
             Broadcast(behaviours.ToList(), "OnApplicationQuit");
             PlayerPrefs.Save();
-        }
-
-        public static void Pause(bool paused)
-        {
-            foreach (MonoBehaviour mb in behaviours.ToList())
-            {
-                if (Live(mb)) Send(mb, "OnApplicationPause", paused);
-            }
         }
 
         /// <summary>Unloads the scene (for a fresh start in tests); objects kept across loads, the clock and registrations stay.</summary>
@@ -426,8 +418,6 @@ namespace UnityEngine
         {
             GameObject go = new GameObject(src.name, true);
             go.activeSelfFlag = src.activeSelfFlag;
-            go.tag = src.tag;
-            go.layer = src.layer;
             map[src] = go;
             map[src.transform] = go.transform;
             go.transform.localPosition = src.transform.localPosition;
@@ -540,14 +530,6 @@ namespace UnityEngine
             return co;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner)
-        {
-            foreach (Coroutine co in coroutines)
-            {
-                if (co.owner == (object)owner) co.done = true;
-            }
-        }
-
         private static void Step(Coroutine co)
         {
             while (true)
@@ -607,9 +589,9 @@ namespace UnityEngine
             invokes.Add(new InvokeCall { owner = owner, method = method, at = time + delay, repeat = repeat });
         }
 
-        internal static void CancelInvoke(MonoBehaviour owner, string method)
+        internal static void CancelInvoke(MonoBehaviour owner)
         {
-            invokes.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method));
+            invokes.RemoveAll(i => i.owner == (object)owner);
         }
 
         private static void RunInvokes()

@@ -72,22 +72,17 @@ namespace UnityEngine
         public float farClipPlane { get; set; } = 1000f;
         public float orthographicSize { get; set; } = 1f;
 
-        /// <summary>The camera tagged MainCamera, else the first active one.</summary>
+        /// <summary>The first active camera of the scene.</summary>
         public static Camera main
         {
             get
             {
-                Camera first = null;
                 foreach (GameObject go in Engine.SceneObjects())
                 {
-                    if (!go.activeInHierarchy) continue;
-                    foreach (Camera c in go.GetComponents<Camera>())
-                    {
-                        if (go.tag == "MainCamera") return c;
-                        if (first == null) first = c;
-                    }
+                    Camera[] cameras = go.GetComponents<Camera>();
+                    if (go.activeInHierarchy && cameras.Length > 0) return cameras[0];
                 }
-                return first;
+                return null;
             }
         }
 
@@ -164,11 +159,6 @@ namespace UnityEngine
     {
         private readonly Dictionary<string, int> ints = new Dictionary<string, int>();
         public void SetInteger(string name, int value) { ints[name] = value; }
-        public int GetInteger(string name)
-        {
-            int v;
-            return ints.TryGetValue(name, out v) ? v : 0;
-        }
     }
 
     public class AudioClip : Object { }

@@ -65,7 +65,6 @@ namespace UnityEngine
     {
         public static int targetFrameRate { get; set; }
         public static bool runInBackground { get; set; }
-        public static string loadedLevelName { get { return Engine.loadedScene; } }
         /// <summary>The scene loads at the end of the frame, through the builder the start registered.</summary>
         public static AsyncOperation LoadLevelAsync(string name) { return Engine.RequestScene(name); }
     }
@@ -137,8 +136,6 @@ namespace UnityEngine
             Store[key] = "f:" + value.ToString("R", System.Globalization.CultureInfo.InvariantCulture);
         }
         public static void SetString(string key, string value) { Store[key] = "s:" + value; }
-        public static bool HasKey(string key) { return Store.ContainsKey(key); }
-        public static void DeleteKey(string key) { Store.Remove(key); }
         public static void DeleteAll() { Store.Clear(); }
         public static void Save()
         {
@@ -181,7 +178,6 @@ namespace UnityEngine
     public class Debug
     {
         public static void Log(object message) { Console.Error.WriteLine(message); }
-        public static void LogWarning(object message) { Console.Error.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
     }
 
