@@ -58,7 +58,9 @@ public static class Program
     }
 
     /// <summary>
-    /// An NGUI button press: OnClick(button) on the nearest component up the hierarchy that has one.
+    /// A tap on the object at that path: button 0 goes down over it and, on the next frame, up, when
+    /// OnClick(button) goes to the nearest component up the hierarchy that has one. A ray from the
+    /// pointer hits the object meanwhile. An object whose collider is off takes no tap.
     /// </summary>
     private static void Click(string path)
     {
@@ -68,24 +70,32 @@ public static class Program
             Console.WriteLine(path + " is not on screen");
             return;
         }
-        string scene = Engine.loadedScene;
-        for (Transform t = button.transform; t != null; t = t.parent)
+        if (!button.collider.enabled)
         {
-            foreach (MonoBehaviour target in t.GetComponents<MonoBehaviour>())
-            {
-                if (Engine.Send(target, "OnClick", button))
-                {
-                    Engine.Tick();
-                    Console.WriteLine("clicked " + button.name + (Engine.loadedScene != scene ? " == " + Engine.loadedScene + " ==" : ""));
-                    return;
-                }
-            }
+            Console.WriteLine(path + " takes no click");
+            return;
         }
-        Console.WriteLine(path + " takes no click");
+        string scene = Engine.loadedScene;
+        Physics.tapped = button;
+        Input.mouseDown[0] = Input.mouseHeld[0] = true;
+        Engine.Tick();
+        Input.mouseDown[0] = Input.mouseHeld[0] = false;
+        Input.mouseUp[0] = true;
+        bool taken = false;
+        for (Transform t = button.transform; t != null && !taken; t = t.parent)
+        {
+            taken = t.GetComponents<MonoBehaviour>().Any(target => Engine.Send(target, "OnClick", button));
+        }
+        Engine.Tick();
+        Input.mouseUp[0] = false;
+        Physics.tapped = null;
+        Console.WriteLine(taken ? "clicked " + button.name + (Engine.loadedScene != scene ? " == " + Engine.loadedScene + " ==" : "")
+            : path + " takes no click");
     }
 
     /// <summary>
-    /// A touch that begins, moves 100 pixels and ends over three frames.
+    /// A touch that begins, moves 100 pixels and ends over three frames; mouse button 0 goes down,
+    /// is held and comes up with it.
     /// </summary>
     private static void Swipe(string direction)
     {
@@ -98,9 +108,13 @@ public static class Program
             Vector2 at = i == 0 ? start : start + delta;
             Input.touches = new[] { new Touch { phase = phases[i], position = at } };
             Input.mousePosition = at;
+            Input.mouseDown[0] = i == 0;
+            Input.mouseHeld[0] = i < 2;
+            Input.mouseUp[0] = i == 2;
             Engine.Tick();
         }
         Input.touches = new Touch[0];
+        Input.mouseUp[0] = false;
         Console.WriteLine("swiped " + direction);
     }
 

@@ -324,9 +324,10 @@ public class PlayerData
 					UpdateRankData(json);
 					List<JsonData> data = JsonMapper.ToObject<List<JsonData>> (json);
 					// On success this takes the name from field "n" and the best score from field
-					// "s" of the first entry. An empty list would fail at this index.
+					// "s" of the first entry, the player's own; the board keeps scores without SALT.
+					// An empty list would fail at this index.
 					SetPlayerName((string)data[0] ["n"]);
-					UpdateEndlessBestScore((int)data[0] ["s"]);
+					UpdateEndlessBestScore((int)data[0] ["s"] + SALT);
 				}
 				FacadeListener.OnIvyGetLeaderBoardsEvent -= OnResult;
 			};

@@ -63,23 +63,33 @@ public class IvyFacade
         IvyAnswers.Later(() => FacadeListener.SubmitName(true, ""));
     }
 
-    /// <summary>Answers the kept rows ranked by score (rank 1 = best), positions from..to, as [{"r","n","s"}].</summary>
+    /// <summary>
+    /// Answers the player's own row first, then the kept rows ranked by score (rank 1 = best),
+    /// positions from..to, as [{"r","n","s"}]. A player not yet on the board stands on it with 0.
+    /// </summary>
     public void RequestIvyLeaderBoardsData(string board, int from, int to)
     {
-        List<Row> ranked = LoadBoard().OrderByDescending(r => r.s).ToList();
+        List<Row> rows = LoadBoard();
+        Row own = OwnRow(rows);
+        List<Row> ranked = rows.OrderByDescending(r => r.s).ToList();
         JsonData list = new JsonData();
         list.SetJsonType(JsonType.Array);
+        list.Add(Answer(ranked.IndexOf(own), own));
         for (int i = Math.Max(from, 0); i <= to && i < ranked.Count; i++)
         {
-            JsonData row = new JsonData();
-            row["r"] = i + 1;
-            row["n"] = ranked[i].n;
-            row["s"] = ranked[i].s;
-            list.Add(row);
+            list.Add(Answer(i, ranked[i]));
         }
-        bool ok = list.Count > 0;
-        string json = ok ? list.ToJson() : "";
-        IvyAnswers.Later(() => FacadeListener.LeaderBoards(ok, json));
+        string json = list.ToJson();
+        IvyAnswers.Later(() => FacadeListener.LeaderBoards(true, json));
+    }
+
+    private static JsonData Answer(int place, Row row)
+    {
+        JsonData answer = new JsonData();
+        answer["r"] = place + 1;
+        answer["n"] = row.n;
+        answer["s"] = row.s;
+        return answer;
     }
 
     /// <summary>Answers this machine's clock in epoch milliseconds.</summary>

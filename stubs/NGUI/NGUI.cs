@@ -1,6 +1,7 @@
 // Stand-in for the NGUI widgets the scripts use. Nothing is drawn: each component keeps the state the
 // code sets (text, sprite name, colour, fill, sizes, values) so that it can be read back and printed.
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public class UILabel : MonoBehaviour
@@ -65,7 +66,13 @@ public class UITextList : MonoBehaviour
     public readonly List<string> lines = new List<string>();
     public float scrollValue { get; set; }
 
-    public void Add(string text) { lines.Add(text); }
+    /// <summary>Adds a line and writes all the lines into the list's label, the first one under it.</summary>
+    public void Add(string text)
+    {
+        lines.Add(text);
+        UILabel label = GetComponentsInChildren<UILabel>(true).FirstOrDefault();
+        if (label != null) label.text = string.Join("\n", lines);
+    }
 }
 
 public class TweenRotation : MonoBehaviour { }

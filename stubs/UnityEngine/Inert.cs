@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine's physics, rendering, animation and audio, and the Android bridge. There
 // is no physics, renderer, animation player, sound or Android device here: these types keep the
-// state the code sets and reads, a raycast hits nothing, an Animation knows its clips are missing.
+// state the code sets and reads, a raycast hits nothing but the tapped object, an Animation knows its clips are missing.
 using System;
 using System.Collections.Generic;
 
@@ -60,8 +60,17 @@ namespace UnityEngine
 
     public class Physics
     {
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = new RaycastHit(); return false; }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { hitInfo = new RaycastHit(); return false; }
+        /// <summary>The object the start taps: a ray from the pointer hits its collider while it is enabled. No other ray hits anything.</summary>
+        public static GameObject tapped;
+
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo)
+        {
+            hitInfo = new RaycastHit();
+            if (!ray.fromPointer || tapped == null || !tapped.collider.enabled) return false;
+            hitInfo.collider = tapped.collider;
+            return true;
+        }
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { return Raycast(ray, out hitInfo); }
         public static bool Raycast(Ray ray, float distance, int layerMask) { return false; }
         public static Collider[] OverlapSphere(Vector3 position, float radius) { return new Collider[0]; }
     }
@@ -86,7 +95,10 @@ namespace UnityEngine
             }
         }
 
-        public Ray ScreenPointToRay(Vector3 position) { return new Ray(transform.position, transform.forward); }
+        public Ray ScreenPointToRay(Vector3 position)
+        {
+            return new Ray(transform.position, transform.forward) { fromPointer = position.Equals(Input.mousePosition) };
+        }
         public Vector3 ScreenToWorldPoint(Vector3 position) { return transform.position; }
         public Vector3 WorldToScreenPoint(Vector3 position) { return new Vector3(Screen.width / 2f, Screen.height / 2f, 0); }
     }

@@ -260,6 +260,8 @@ namespace UnityEngine
     {
         public Vector3 origin { get; set; }
         public Vector3 direction { get; set; }
+        /// <summary>Made by a camera from the pointer's screen position.</summary>
+        internal bool fromPointer;
         public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
     }
 
