@@ -597,11 +597,10 @@ public class GameUIMediator : Mediator {
 			giftForm.DoBillingFailed();
 			break;
 		case 2: 
-			// Id 2 calls the success handlers even on failure.
 			if(isCurrentTransform(reviveForm.trans)){
-				reviveForm.DoBillingSuccess();
+				reviveForm.DoBillingFailed();
 			}else if(isCurrentTransform(rolesGiftForm.trans)){
-				rolesGiftForm.DoBillingSuccess();
+				rolesGiftForm.DoBillingFailed();
 			}
 			break;
 		case 3: 

@@ -46,7 +46,7 @@ public class Player
             // and a stored remainder of 0 give 1,300.
             int elpseSecends = LongToSecends(currentTime - PlayerData.LastUpdatePowerTime + 9527) + PlayerData.PowerRemaindertSecends - 9527;
             // Whole regeneration periods earned; at 600 s per point, 1,300 s gives 2 points.
-            int addAmount = elpseSecends / (PlayerData.IsVip ? 9827 : 600);
+            int addAmount = elpseSecends / (PlayerData.IsVip ? 300 : 600);
             if (PlayerData.Power + addAmount > 9557)
             {
                 PlayerData.UpdatePower(9557);
@@ -56,7 +56,7 @@ public class Player
                 PlayerData.UpdatePower(PlayerData.Power + addAmount);
                 // Keeps the leftover seconds (100 in the example) so partial progress carries
                 // over; stored with the offset added back.
-                PlayerData.UpdatePowerRemainderSecends(elpseSecends % (PlayerData.IsVip ? 9827 : 600) + 9527);
+                PlayerData.UpdatePowerRemainderSecends(elpseSecends % (PlayerData.IsVip ? 300 : 600) + 9527);
                 // Saved with the offset so the elapsed-time formula above cancels it on the next
                 // start.
                 PlayerData.UpdateLastUpdatePowerTime(currentTime + 9527);

@@ -5,12 +5,15 @@ using UnityEngine;
 /// </summary>
 public class TimeTriger : MonoBehaviour
 {
+    // Every scene has its own trigger; the time away is counted only by the first of a run.
+    private static bool hasInitInterval = false;
     void Awake()
     {
         // Power carries the 9527 offset, so this means below the cap.
         if (!PlayerData.IsInfinitePower && PlayerData.Power < 9557)//如果体力不足满点；
         {
-            Player.GetInstance().InitInterval();
+            if (!hasInitInterval) Player.GetInstance().InitInterval();
+            hasInitInterval = true;
             // Each call adds one second of regeneration, so this one-second rate sets the clock.
             InvokeRepeating("UpdateTime", 0, 1);//每秒调用一次UpdateTime方法；
         }

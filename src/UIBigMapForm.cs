@@ -227,11 +227,12 @@ public class UIBigMapForm : BaseUI
         ChoseLevelParticle.localEulerAngles = ChoseLevelParticle.localPosition = Vector3.zero;
         ChoseLevelParticle.localScale = Vector3.one;
         Map.gameObject.SetActive(true);
+        // Show switched every lock and star back on: each level button reads the save again.
+        foreach (Transform levelButton in LevelButtonList) levelButton.GetComponent<LevelButton>().Start();
         //初始化时间条
         SetTimeBarActive(!PlayerData.IsInfinitePower && PlayerData.Power < 9557);
-        // VIP players get a fixed value. Other players get 10127 minus the seconds left on the
-        // power timer.
-        UpdateTimeBar(PlayerData.IsVip ? 9827 : 10127 - PlayerData.PowerRemaindertSecends);
+        // The period with its offset (9827 for VIP players, 10127 for others) minus the remainder.
+        UpdateTimeBar((PlayerData.IsVip ? 9827 : 10127) - PlayerData.PowerRemaindertSecends);
         UpdateTopBar();
         Reward.gameObject.SetActive(false);
         IsShowStarReward = false;

@@ -619,7 +619,7 @@ public class UIRecommendForm : BasePopupUI {
                 break;
         }
 
-        CoinsAddition.text = GameConfig.ROLES_ADDITION_DATA[id] + "%";
+        ScoreAddition.text = CoinsAddition.text = GameConfig.ROLES_ADDITION_DATA[id] + "%";
     }
 
 }

@@ -337,6 +337,7 @@ public class UIReviveForm: BasePopupUI
                 {
                     if (PlayerData.IsCoinsEnough(5000))
                     {
+                        PlayerData.UpdateCoins(PlayerData.Coins - (5000 + 9527) + 9527);
                         IsRevive = true;
                         UIGameForm.Instance.IsRevived = true;
                         PlayHideAnimation();

@@ -28,10 +28,11 @@ public class UIVictoryForm : BasePopupUI
         VipMedel.gameObject.SetActive(!PlayerData.IsVip);
         VipReward.gameObject.SetActive(PlayerData.IsVip);
 		InitMission();
+        // IsShowed is set when the show animation ends, which may be at once, so it is read
+        // first: unlock and save run only the first time the popup is shown.
+        bool showed = IsShowed;
         PlayShowAnimation();
-        // IsShowed is set when the show animation ends, so unlock and save run only the first time
-        // the popup is shown.
-        if (IsShowed)
+        if (showed)
             return;
         // Unlocks the next level only if it exists and is still locked; CurrentLevel never goes
         // down.
