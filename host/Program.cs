@@ -62,7 +62,7 @@ public static class Program
     /// OnClick(button) goes to the nearest component up the hierarchy that has one. A ray from the
     /// pointer hits the object meanwhile. An object whose collider is off takes no tap.
     /// </summary>
-    private static void Click(string path)
+    public static void Click(string path)
     {
         GameObject button = GameObject.Find(path);
         if (!button.activeInHierarchy)
@@ -97,7 +97,7 @@ public static class Program
     /// A touch that begins, moves 100 pixels and ends over three frames; mouse button 0 goes down,
     /// is held and comes up with it.
     /// </summary>
-    private static void Swipe(string direction)
+    public static void Swipe(string direction)
     {
         Vector2 start = new Vector2(Screen.width / 2f, Screen.height / 2f);
         Vector2 delta = direction == "left" ? new Vector2(-100, 0) : direction == "right" ? new Vector2(100, 0)

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Reflection;
 using NorvaDex.Patterns;
 using UnityEngine;
 using Xunit;
@@ -15,6 +16,9 @@ public abstract class Fresh
         Engine.Reset();
         Scenes.Register();
         UnityEngine.Random.source = new System.Random(1);
+        // PlayerData reads this test's own store, and subscribes to the SDK's answers afresh.
+        PlayerData.IsInit = false;
+        foreach (FieldInfo e in typeof(FacadeListener).GetFields(BindingFlags.Static | BindingFlags.NonPublic)) e.SetValue(null, null);
         // A scene left without its own exit still has its mediator registered.
         Facade.Instance.RemoveMediator(typeof(GameUIMediator).Name);
         Facade.Instance.RemoveMediator(typeof(MainUIMediator).Name);
@@ -25,6 +29,19 @@ public abstract class Fresh
     {
         Engine.LoadScene(GameConfig.SCENE_MAIN_UI);
         Engine.Tick();
+    }
+
+    /// <summary>The lobby of a player past the tutorial, levels 1 to open unlocked and those before open at three stars.</summary>
+    protected static void Veteran(int open)
+    {
+        Lobby();
+        PlayerData.UpdateIsGuiding(false);
+        for (int i = 0; i < PlayerData.GuideId.Length; i++) PlayerData.UpdateGuideId(i, false);
+        for (int i = 0; i < open; i++)
+        {
+            PlayerData.UpdateLevels(i, PlayerData.LEVEL_DATA_STATE, i < open - 1 ? PlayerData.LEVEL_STAR_3 : PlayerData.LEVEL_UNLOCK);
+        }
+        Player.CurrentLevel = open - 1;
     }
 
     /// <summary>A level race entered from the lobby, as EnterGameScene does it.</summary>
