@@ -12,16 +12,31 @@ public abstract class Fresh
     protected Fresh()
     {
         PlayerPrefs.path = Path.Combine(Path.GetTempPath(), "game-tests-" + System.Guid.NewGuid().ToString("N") + ".json");
+        NewRun();
+    }
+
+    /// <summary>A new run of the game on the same store: no scene, and what was saved is read afresh.</summary>
+    protected static void NewRun()
+    {
         PlayerPrefs.Reload();
         Engine.Reset();
         Scenes.Register();
         UnityEngine.Random.source = new System.Random(1);
-        // PlayerData reads this test's own store, and subscribes to the SDK's answers afresh.
+        // PlayerData reads the store again, subscribes to the SDK's answers afresh, and the power clock starts anew.
         PlayerData.IsInit = false;
         foreach (FieldInfo e in typeof(FacadeListener).GetFields(BindingFlags.Static | BindingFlags.NonPublic)) e.SetValue(null, null);
+        typeof(TimeTriger).GetField("hasInitInterval", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
         // A scene left without its own exit still has its mediator registered.
         Facade.Instance.RemoveMediator(typeof(GameUIMediator).Name);
         Facade.Instance.RemoveMediator(typeof(MainUIMediator).Name);
+    }
+
+    /// <summary>Quits, as the start's quit does, and starts again into the lobby.</summary>
+    protected static void Restart()
+    {
+        Engine.Quit();
+        NewRun();
+        Lobby();
     }
 
     /// <summary>The lobby as the start builds it, after its first frame (the mediator registers then).</summary>

@@ -77,4 +77,17 @@ public class LobbyTests : Fresh
         Assert.True(MainUIMediator.isCurrentTransform(shop.trans));
         Assert.True(Form<UISelectCarForm>("/MainUI/Anchor/UISelectCarForm").gameObject.activeSelf);
     }
+
+    [Fact]
+    public void RoleOfferWritesTheRolesBonusOnTheBoardItsKindShows()
+    {
+        Lobby();
+        RecommendManager.CurrentRecommend = RecommendManager.RecommendType.Role1;
+
+        Facade.Instance.SendNotification(Notifications.SHOW_RECOMMEND_FORM);
+
+        const string board = Popups + "UIRecommendForm/Roles/ScoreAddition";
+        Assert.True(GameObject.Find(board).activeSelf);
+        Assert.Equal("10%", Form<UILabel>(board + "/ScoreAddition/Board/Addition").text);
+    }
 }
