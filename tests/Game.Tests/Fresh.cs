@@ -26,9 +26,20 @@ public abstract class Fresh
         PlayerData.IsInit = false;
         foreach (FieldInfo e in typeof(FacadeListener).GetFields(BindingFlags.Static | BindingFlags.NonPublic)) e.SetValue(null, null);
         typeof(TimeTriger).GetField("hasInitInterval", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+        // The run's player (chosen items, bonuses) is new, and the title asks for mail and notice again.
+        typeof(Player).GetField("Instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, new Player());
+        typeof(UIMainForm).GetField("IsFirstStart", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, true);
         // A scene left without its own exit still has its mediator registered.
         Facade.Instance.RemoveMediator(typeof(GameUIMediator).Name);
         Facade.Instance.RemoveMediator(typeof(MainUIMediator).Name);
+    }
+
+    /// <summary>What was saved, read afresh as the next run reads it.</summary>
+    protected static void Reread()
+    {
+        PlayerData.IsInit = false;
+        PlayerPrefs.Reload();
+        PlayerData.Init();
     }
 
     /// <summary>Quits, as the start's quit does, and starts again into the lobby.</summary>
@@ -72,5 +83,27 @@ public abstract class Fresh
     protected static T Form<T>(string path) where T : Component
     {
         return GameObject.Find(path).GetComponent<T>();
+    }
+
+    /// <summary>A pooled item just ahead of the car's body, lane lanes to its side.</summary>
+    protected static Item Ahead(string prefab, int lane)
+    {
+        PlayerCar car = PlayerCar.instance;
+        Item item = Game.instance.getItem(prefab);
+        item.isDynamic = true;
+        item.transform.position = car.carBody.position + car.trans.forward + car.trans.right * (lane * Game.instance.roadWidth);
+        item.reset();
+        return item;
+    }
+
+    /// <summary>Obstacles met, each once the car's 3 s blink after a hit is over, until no life is left.</summary>
+    protected static void Crash()
+    {
+        for (int i = 0; i < 10 && !PlayerCar.failed; i++)
+        {
+            Engine.Run(3.5f);
+            Ahead("Obstacle", 0).updateState();
+        }
+        Engine.Run(0.5f);
     }
 }

@@ -6,17 +6,6 @@ public class RaceTests : Fresh
 {
     private const string Popups = "/PopupUI/Anchor/";
 
-    /// <summary>A pooled item just ahead of the car's body, lane lanes to its side.</summary>
-    private static Item Ahead(string prefab, int lane)
-    {
-        PlayerCar car = PlayerCar.instance;
-        Item item = Game.instance.getItem(prefab);
-        item.isDynamic = true;
-        item.transform.position = car.carBody.position + car.trans.forward + car.trans.right * (lane * Game.instance.roadWidth);
-        item.reset();
-        return item;
-    }
-
     [Fact]
     public void CoinOnTheCarsLaneIsTakenAndOneOnAnotherLaneIsNot()
     {
