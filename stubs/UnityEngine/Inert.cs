@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine's physics, rendering, animation and audio, and the Android bridge. There
 // is no physics, renderer, animation player, sound or Android device here: these types keep the
-// state the code sets and reads, a raycast hits nothing but the tapped object, an Animation knows its clips are missing.
+// state the code sets and reads, a raycast hits nothing but the object the start taps, an Animation
+// knows its clips are missing.
 using System;
 using System.Collections.Generic;
 
