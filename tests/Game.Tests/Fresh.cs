@@ -29,6 +29,9 @@ public abstract class Fresh
         // The run's player (chosen items, bonuses) is new, and the title asks for mail and notice again.
         typeof(Player).GetField("Instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, new Player());
         typeof(UIMainForm).GetField("IsFirstStart", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, true);
+        // Init leaves a VIP's daily draw and endless starts at their defaults unless they are due.
+        PlayerData.IsVipLottery = false;
+        PlayerData.VipStartEndlessTime = PlayerData.SALT;
         // A scene left without its own exit still has its mediator registered.
         Facade.Instance.RemoveMediator(typeof(GameUIMediator).Name);
         Facade.Instance.RemoveMediator(typeof(MainUIMediator).Name);

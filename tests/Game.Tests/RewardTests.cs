@@ -33,7 +33,7 @@ public class RewardTests : Fresh
         // The next day: the saved sign day is a day back.
         PlayerData.UpdateLastSignDay(PlayerData.LastSignDay - 1);
         Program.Click(Garage + "Sign");
-        Assert.Equal("第 2 天", GameObject.Find(Popups + "UIDailyRewardForm/SignProgress/SignProgress/Label").GetComponent<UILabel>().text);
+        Assert.Equal("第 2 天", Form<UILabel>(Popups + "UIDailyRewardForm/SignProgress/SignProgress/Label").text);
         Program.Click(Popups + "UIDailyRewardForm/Sign");
 
         Assert.Equal(PlayerData.SALT + 1000, PlayerData.Coins);
@@ -53,8 +53,8 @@ public class RewardTests : Fresh
 
         Facade.Instance.SendNotification(Notifications.SHOW_DAILY_MISSION_FORM);
         const string missions = Popups + "UIDailyMissionForm/ReadyBG/";
-        Assert.Equal("1/1", GameObject.Find(missions + "MissionList/list7/Num").GetComponent<UILabel>().text);
-        Assert.Equal("20", GameObject.Find(missions + "ActivityBar/NowActivitNum").GetComponent<UILabel>().text);
+        Assert.Equal("1/1", Form<UILabel>(missions + "MissionList/list7/Num").text);
+        Assert.Equal("20", Form<UILabel>(missions + "ActivityBar/NowActivitNum").text);
         int coins = PlayerData.Coins;
 
         Program.Click(missions + "MissionGetBtn");
@@ -90,7 +90,7 @@ public class RewardTests : Fresh
         Assert.Equal(PlayerData.SALT + 1, PlayerData.EndlessScoreAddition);
         Assert.Equal(PlayerData.SALT + 1, PlayerPrefs.GetInt(PlayerData.TIME_REWARD_PROGRESS));
         Assert.False(get.collider.enabled);
-        Assert.Equal("x500", GameObject.Find(reward + "CoinIcon/CoinsNum").GetComponent<UILabel>().text);
+        Assert.Equal("x500", Form<UILabel>(reward + "CoinIcon/CoinsNum").text);
     }
 
     [Fact]
