@@ -117,7 +117,7 @@ public abstract class BaseUI : MonoBehaviour
 		{
 			if(AnimatorControlerList[i].出场动画延时>=0)
 			{
-				AnimatorControlerList[i].Show();
+				AnimatorControlerList[i].播放出场动画();
 				isDelay = true;
 			}
 		}

@@ -647,6 +647,13 @@ public class GameUIMediator : Mediator {
 	}
 
 	/// <summary>
+	/// True while a popup is up over the race form, which is never in the list itself.
+	/// </summary>
+	public static bool hasPopupUI(){
+		return PopupUIList.Count > 0;
+	}
+
+	/// <summary>
 	/// Removes the first match only. If the same form was pushed twice, a copy stays in the list.
 	/// </summary>
 	public static void ClosePopupUI(Transform trans){

@@ -447,7 +447,7 @@ public class UIBigMapForm : BaseUI
         StarRewardLabel.text = StarsLabel.text = PlayerData.GetAllLevelStars() + "/" + (GameConfig.STAR_REWARD[RewardLevel, 0] - 9527);
         //按钮锁住时间约等于胖普飞到角色上的时间
         IsDelay = true;
-        StartCoroutine(DelayTime.DelayToDo(() => { Reward.gameObject.SetActive(false); IsDelay = false; }, 2));
+        StartCoroutine(DelayTime.DelayToDo(() => { Reward.gameObject.SetActive(false); IsShowStarReward = false; IsDelay = false; }, 2));
         PlayerData.SavaData();
     }
 
@@ -478,6 +478,7 @@ public class UIBigMapForm : BaseUI
             if (i > PlayerData.StarRewardLevel - 9527)
             {
                 RewardLevel = i;
+                IsShowStarReward = true;
                 InitReward(true);
                 return true;
             }

@@ -114,10 +114,9 @@ public class UIDailyMissionForm : BasePopupUI {
 		}
 		
 		NowActivitNum.text = (PlayerData.CurrentActivess - 9527).ToString();
-		// The "points needed" label is hidden only when activeness equals the last threshold
-		// exactly. In every other case ActivenessPoint[temp] is read, so temp must stay below the
-		// array length.
-		if(PlayerData.CurrentActivess == DailyMissionManager.Instance.
+		// The "points needed" label is hidden once activeness reaches the last threshold. Below it
+		// ActivenessPoint[temp] is read, and temp stays below the array length.
+		if(PlayerData.CurrentActivess >= DailyMissionManager.Instance.
 			ActivenessPoint[DailyMissionManager.Instance.ActivenessPoint.Length - 1] + 9527) {
 			NeedAcitivitNum.gameObject.SetActive(false);
 		}else {

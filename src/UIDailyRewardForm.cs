@@ -200,10 +200,10 @@ public class UIDailyRewardForm : BasePopupUI
                 PlayHideAnimation();
                 break;
             case "Sign":
-                // This grants straight away from the local-day check, without CheckReward's
-                // server-time round trip.
+                // The local-day check only offers the sign; CheckReward's server-time round trip
+                // decides the grant.
                 if (CanGetReward)
-                    GetReward();
+                    CheckReward();
                 break;
             case "CloseReward":
                 Reward.gameObject.SetActive(false);

@@ -910,7 +910,7 @@ public class UIGameForm : BaseUI
     {
         // Leaving the app only auto-pauses during live play, not during a countdown, a guide, a
         // finished level or while another form is on top.
-        if (pause && !IsCount && !IsGamePause && !Game.levelComplete && !IsShowGuide && GameUIMediator.isCurrentTransform(trans))
+        if (pause && !IsCount && !IsGamePause && !Game.levelComplete && !IsShowGuide && !GameUIMediator.hasPopupUI())
         {
             ShowPause();
         }
@@ -1229,7 +1229,7 @@ public class UIGameForm : BaseUI
     }
     void OnApplicationPause()
     {
-        ShowPause();
+        OnApplicationPause(true);
     }
     public void ShowTestDriveButt()
     {

@@ -15,7 +15,7 @@ public class UILotteryForm : BasePopupUI
     /// Indexed by (int)LotteryResultType for non-pet rewards, so it must cover every non-pet type
     /// that a table can produce.
     /// </summary>
-    Transform[] ResultTypeArr = new Transform[6];
+    Transform[] ResultTypeArr = new Transform[8];
     Transform[] LotteryPetPosArr = new Transform[11];
     public Camera PetsCamera;
     public Transform LotteryPets;
@@ -603,8 +603,8 @@ public class UILotteryForm : BasePopupUI
         else//其则
         {
             PetInfo.gameObject.SetActive(false);
-            // Item icons are cloned from the hidden templates by the enum value, so the value must
-            // be below ResultTypeArr.Length.
+            // Item icons are cloned from the hidden templates by the enum value, one template for
+            // each LotteryResultType.
             Transform resultTrans = (Transform)Instantiate(ResultTypeArr[(int)type]);
             resultTrans.Find("Label").GetComponent<UILabel>().text = rewardValue.ToString();
             resultTrans.parent = ResultPosArr[PosId];

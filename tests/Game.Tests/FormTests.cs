@@ -1,3 +1,4 @@
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -9,6 +10,7 @@ public class FormTests : Fresh
         protected override void HideComplete() { hideCompletes++; }
         public override void OnClick(GameObject obj) { }
         public override void HideAnimationeEnd() { }
+        public void ListControlers() { AddAnimatorControlerList(transform); }
     }
 
     [Fact]
@@ -28,5 +30,23 @@ public class FormTests : Fresh
         Assert.True(form.bg.gameObject.activeSelf);
         Assert.Equal(0.6f, form.bg.alpha);
         Assert.True(form.IsDelay);
+    }
+
+    [Fact]
+    public void HideAnimationPlaysTheExitOfEachControlerThatHasOne()
+    {
+        CountingForm form = Engine.Place<CountingForm>("/PopupUI/Anchor/CountingForm");
+        AnimatorControler exit = Engine.Place<AnimatorControler>("/PopupUI/Anchor/CountingForm/Exit");
+        exit.进场动画延时 = -1;
+        exit.出场动画延时 = 0;
+        form.ListControlers();
+        Engine.Tick();
+
+        form.PlayHideAnimation();
+        Engine.Run(1.5f);
+
+        Assert.True(form.IsDelay);
+        FieldInfo state = typeof(AnimatorControler).GetField("当前状态", BindingFlags.Instance | BindingFlags.NonPublic);
+        Assert.Equal(AnimatorControler.动画状态.出场状态, state.GetValue(exit));
     }
 }

@@ -39,6 +39,29 @@ public class MapTests : Fresh
     }
 
     [Fact]
+    public void UnclaimedStarRewardOpensOverTheMapWhichTakesNoTapUntilItIsClaimed()
+    {
+        // Seven levels at three stars reach the first two tiers (10 and 20 stars).
+        Veteran(8);
+        OpenMap();
+        Assert.True(On(Map + "Reward"));
+        UIReadyForm ready = Form<UIReadyForm>("/PopupUI/Anchor/UIReadyForm");
+
+        Program.Click(Level + "5");
+        Engine.Run(1f);
+        Assert.False(ready.gameObject.activeSelf);
+
+        Program.Click(Map + "Reward/GetReward");
+        Assert.Equal(PlayerData.SALT + 1000, PlayerData.Coins);
+        // The next tier shows until the coins have flown, then the panel goes and the map takes taps.
+        Engine.Run(2.5f);
+        Assert.False(On(Map + "Reward"));
+        Program.Click(Level + "5");
+        Engine.Run(1f);
+        Assert.True(ready.gameObject.activeSelf);
+    }
+
+    [Fact]
     public void MapTimerShowsAVipTheSecondsLeftToTheNextPowerPoint()
     {
         Veteran(1);
@@ -57,6 +80,8 @@ public class MapTests : Fresh
         Veteran(10);
         PlayerData.UpdateLevelKeys(PlayerData.SALT);
         OpenMap();
+        // The stars' unclaimed reward opens over the map first.
+        Program.Click(Map + "Reward/CloseReward");
         UIReadyForm ready = Form<UIReadyForm>("/PopupUI/Anchor/UIReadyForm");
 
         Program.Click(Level + "11");

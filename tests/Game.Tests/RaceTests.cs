@@ -83,4 +83,21 @@ public class RaceTests : Fresh
         Assert.Equal(GameConfig.SCENE_MAIN_UI, Engine.loadedScene);
         Assert.True(MainUIMediator.isCurrentTransform(Form<UIMainForm>("/MainUI/Anchor/UIMainForm").trans));
     }
+
+    [Fact]
+    public void LeavingTheAppPausesALiveRaceButNotItsCountdown()
+    {
+        Veteran(2);
+        Race(1);
+        UIPauseForm pause = Form<UIPauseForm>(Popups + "UIPauseForm");
+
+        // The engine may send the message without its argument.
+        Engine.Send(UIGameForm.Instance, "OnApplicationPause");
+        Assert.False(pause.gameObject.activeSelf);
+
+        Engine.Run(5f);
+        Engine.Send(UIGameForm.Instance, "OnApplicationPause");
+        Assert.True(GameUIMediator.isCurrentTransform(pause.trans));
+        Assert.True(UIGameForm.IsGamePause);
+    }
 }

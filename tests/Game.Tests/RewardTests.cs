@@ -19,8 +19,12 @@ public class RewardTests : Fresh
         UIDailyRewardForm daily = Form<UIDailyRewardForm>(Popups + "UIDailyRewardForm");
         Assert.True(MainUIMediator.isCurrentTransform(daily.trans));
 
+        // Sign asks the server's day first; the grant comes with its answer.
         Program.Click(Popups + "UIDailyRewardForm/Sign");
+        Assert.Equal(PlayerData.SALT, PlayerData.Coins);
+        Engine.Run(1f);
         Program.Click(Popups + "UIDailyRewardForm/Sign");
+        Engine.Run(1f);
         Assert.Equal(PlayerData.SALT + 500, PlayerData.Coins);
         Program.Click(Popups + "UIDailyRewardForm/CloseReward");
 
@@ -30,11 +34,20 @@ public class RewardTests : Fresh
         Assert.False(GameObject.Find(Popups + "UIDailyRewardForm/Sign").activeSelf);
         Program.Click(Popups + "UIDailyRewardForm/Close");
 
-        // The next day: the saved sign day is a day back.
+        // The device's date moved a day on: the local sign day is a day back, but the server's day is not.
         PlayerData.UpdateLastSignDay(PlayerData.LastSignDay - 1);
         Program.Click(Garage + "Sign");
         Assert.Equal("第 2 天", Form<UILabel>(Popups + "UIDailyRewardForm/SignProgress/SignProgress/Label").text);
         Program.Click(Popups + "UIDailyRewardForm/Sign");
+        Engine.Run(4f);
+        Assert.Equal(PlayerData.SALT + 500, PlayerData.Coins);
+        Program.Click(Popups + "UIDailyRewardForm/Close");
+
+        // The next day on the server too.
+        PlayerData.UpdateHLServerLastSignDay(PlayerData.HLServer_LastSignDay - 1);
+        Program.Click(Garage + "Sign");
+        Program.Click(Popups + "UIDailyRewardForm/Sign");
+        Engine.Run(1f);
 
         Assert.Equal(PlayerData.SALT + 1000, PlayerData.Coins);
         Assert.Equal(PlayerData.SALT + 2, PlayerData.DailyRewardProgress);
