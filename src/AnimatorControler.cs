@@ -61,7 +61,7 @@ public class AnimatorControler : MonoBehaviour {
     /// <param name="musicName"></param>
     public void 播放音乐 (string musicName)
     {
-        int index = AudioPlayer.soundNames.IndexOf (musicName);
+        int index = AudioPlayer.musicNames.IndexOf (musicName);
         if (index > -1) {
             AudioPlayer.instance.playMusic(index);
         }

@@ -141,7 +141,7 @@ public class AudioPlayer : MonoBehaviour {
 		int len = sounds.Count;
 		for (int i = 0;i<len;i++)
         {
-			soundNames.Add(sounds[i].clip.name);
+			soundNames.Add(null != sounds[i].clip ? sounds[i].clip.name : "");
 		}
 
 		
@@ -149,7 +149,7 @@ public class AudioPlayer : MonoBehaviour {
 		len = musics.Count;
 		for (int i = 0; i < len; i++)
         {
-			musicNames.Add(musics[i].clip.name);
+			musicNames.Add(null != musics[i].clip ? musics[i].clip.name : "");
 		}
 	}
 

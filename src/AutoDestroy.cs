@@ -7,8 +7,8 @@ public class AutoDestroy : MonoBehaviour {
 
     void Awake()
     {
-        // Forced on so FixedUpdate runs; the object is destroyed on the first step with a negative
-        // delyTime.
+        // Forced on so FixedUpdate runs; each step counts delyTime down, and the object is destroyed
+        // once it is negative.
         enabled = true;
         if (disableChild)
         {
@@ -21,6 +21,7 @@ public class AutoDestroy : MonoBehaviour {
     }
 
 	void FixedUpdate () {
+		delyTime -= Time.fixedDeltaTime;
 		if (delyTime < 0){
 			enabled = false;
 

@@ -39,11 +39,12 @@ public class GuideExecuter : MonoBehaviour
         StartCoroutine(DelayTime.DelayToDo(() =>
         {
             // Without a receiver from ShowGuide, the parent's BaseUI gets the click, after the
-            // guide is hidden.
-            if (ClickReciver == null)
+            // guide is hidden. A guide at the root with no receiver is only hidden.
+            if (ClickReciver == null && trans.parent != null)
                 ClickReciver = trans.parent.GetComponent<BaseUI>();
             GuideManager.Instance.HideGuide(GuideId);
-            ClickReciver.OnClick(obj);
+            if (ClickReciver != null)
+                ClickReciver.OnClick(obj);
         }, Delay));
     }
 }

@@ -104,7 +104,7 @@ public class IceItemContainer : IceBehaviour,IItemLayer,ITransform
         get 
         {
         List<Transform> transList = new List<Transform>();
-        for(IceMoveItem moveitem = MoveItem.First;moveitem != null;moveitem = moveitem.Next)
+        for(IceMoveItem moveitem = MoveItem != null ? MoveItem.First : null;moveitem != null;moveitem = moveitem.Next)
         {
             if(moveitem.Trans.gameObject.active)
                 transList.Add(moveitem.Trans);

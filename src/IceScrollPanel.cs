@@ -260,6 +260,8 @@ public class IceScrollPanel : IceBehaviour
                 // A press counts only when the ray from viewCamera hits the collider's bounds.
                 if (bc.bounds.IntersectRay(viewCamera.ScreenPointToRay(mousePosition)))
                 {
+                    // A fling or snap-back still running stops where it is, so the drag takes over.
+                    Go.killAllTweensWithTarget(this);
                     mouseDown = true;
                     mouseDownPosition = mousePosition;
                     contentOffset = ScrollContent.localPosition - mouseDownPosition;

@@ -93,9 +93,9 @@ public class IceSlot : MonoBehaviour
             this.Item = item;
         }
 
-        // StartRoll spreads deceleration over Duration - 1, so a value below 1 would make speedAcc
-        // negative.
-        this.Duration = this.Duration < 1 ? 1 : this.Duration;
+        // StartRoll spreads deceleration over Duration - 1, so a value of 1 or below would divide by
+        // zero or make speedAcc negative; it becomes 2.
+        this.Duration = this.Duration <= 1 ? 2 : this.Duration;
 
         this.Item = this.Item.First;
         this.Item.Reset();

@@ -17,7 +17,7 @@ class PlayVoice : MonoBehaviour  //播放音效
 
     public void 播放音乐(string musicName)
     {
-        int id = AudioPlayer.soundNames.IndexOf(musicName);
+        int id = AudioPlayer.musicNames.IndexOf(musicName);
         if (id > -1)
             AudioPlayer.instance.playMusic(id);
         else

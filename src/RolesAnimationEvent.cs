@@ -52,9 +52,8 @@ class RolesAnimationEvent : MonoBehaviour
     /// </summary>
     public void 播放音乐(string musicName)
     {
-        // Music is looked up in the same soundNames list as sound effects, and its index is passed
-        // to playMusic.
-        int soundId = AudioPlayer.soundNames.IndexOf(musicName);
+        // Music is looked up in AudioPlayer.musicNames, and its index is passed to playMusic.
+        int soundId = AudioPlayer.musicNames.IndexOf(musicName);
         if (soundId > -1)
         {
             AudioPlayer.instance.playMusic(soundId);

@@ -41,8 +41,7 @@ public class SpineControler : MonoBehaviour
                     {
                         if (sound.isMusic)
                         {
-                            // Music names are looked up in musicNames here, but AddAnimation looks
-                            // them up in soundNames.
+                            // Music names are looked up in musicNames, here and in AddAnimation.
                             if(AudioPlayer.musicNames.Contains(sound.SoundName))AudioPlayer.instance.playMusic(AudioPlayer.musicNames.IndexOf(sound.SoundName));
 							else{Debug.LogError("The soundList do not contains "+sound.SoundName+",please check it!");}
 						}
@@ -73,7 +72,7 @@ public class SpineControler : MonoBehaviour
                     {
                         if (sound.isMusic)
                         {
-                            int index= AudioPlayer.soundNames.IndexOf(sound.SoundName);
+                            int index= AudioPlayer.musicNames.IndexOf(sound.SoundName);
                             if (index > -1) AudioPlayer.instance.playMusic(index);
                             else
                             {

@@ -45,8 +45,9 @@ namespace NorvaDex.Json
 					}
 					else
 					{
-						// The quote was just appended, so this checks the backslashes before it.
-						if (!Formatter.IsEscaped(stringBuilder, stringBuilder.Length - 1))
+						// Only the opening kind of quote closes the string. It was just appended, so
+						// this checks the backslashes before it.
+						if (c2 == c && !Formatter.IsEscaped(stringBuilder, stringBuilder.Length - 1))
 						{
 							c = null;
 						}
