@@ -33,7 +33,7 @@ public class Boss : MonoBehaviour {
 
     /// <summary>
     /// Once ready, attack time builds up until canAttack turns on; canAttack stays true until
-    /// nearAttackOver clears it.
+    /// nearAttackOver clears it and starts the interval again.
     /// </summary>
     void FixedUpdate()
     {
@@ -53,6 +53,11 @@ public class Boss : MonoBehaviour {
         else
         {
             readyTime += Time.fixedDeltaTime;
+            // The boss waits 2 seconds after appearing before its attack time builds up.
+            if (readyTime > 2f)
+            {
+                isReady = true;
+            }
         }
     }
 
@@ -62,6 +67,7 @@ public class Boss : MonoBehaviour {
     public void nearAttackOver()
     {
         canAttack = false;
+        attackTime = 0f;
     }
 
     private void checkMove()

@@ -136,7 +136,7 @@ public class DTCarsData{
 
     public int GetAbbilityUpgradeCost(int CarId, CarsAbility Ability)
     {
-        int level = PlayerData.GetCarAbilityLevel(Player.ChoseCarId, (int)Ability);
+        int level = PlayerData.GetCarAbilityLevel(CarId, (int)Ability);
         // Cost doubles per level plus (2^(level-1)-1)*500: base 100 at level 3 gives 4*100+3*500 =
         // 1900.
         return (int)(Mathf.Pow(2, level - 1) * carsData[CarId].UpgradeCost[(int)Ability] + (Mathf.Pow(2, level - 1) - 1) * 500);

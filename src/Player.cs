@@ -247,10 +247,10 @@ public class Player
                     ScoreAddtion += GameConfig.RANDOM_ADDITION_DATA[RandomAdditionId];
                     break;
                 case GameConfig.AddtionType.CoinsAddition:
-                    CoinsAddition = GameConfig.RANDOM_ADDITION_DATA[RandomAdditionId];
+                    CoinsAddition += GameConfig.RANDOM_ADDITION_DATA[RandomAdditionId];
                     break;
                 case GameConfig.AddtionType.ScoreAndCoinsAddition:
-                    CoinsAddition = GameConfig.RANDOM_ADDITION_DATA[RandomAdditionId];
+                    CoinsAddition += GameConfig.RANDOM_ADDITION_DATA[RandomAdditionId];
                     ScoreAddtion += GameConfig.RANDOM_ADDITION_DATA[RandomAdditionId];
                     break;
             }

@@ -198,13 +198,13 @@ public class RotateAroundTarget : MonoBehaviour
     /// <summary>
     /// Fits the path in coordinates relative to the pivot. The parabola through both ends has a =
     /// (z2 − z1) / (y2² − y1²) and b = z1 − a·y1². Example: ends (1, 2) and (3, 10) give a = 1 and
-    /// b = 1.
+    /// b = 1. Ends on either side at the same distance (y2² = y1²) give a = 0, a straight path.
     /// </summary>
     public void computeCurve()
     {
         float first_a = 0, first_b = 0, first_deltaX1 = 0, first_deltaX2 = 0;
         float first_deltaY1 = 0, first_deltaY2 = 0, first_deltaZ1 = 0, first_deltaZ2 = 0;
-        float y3 = 0, z3 = 0, R = 0, x3 = 0;
+        float z3 = 0, R = 0, x3 = 0;
 
         // 当前旋转对象的目标点 一定是偏移后的目标点
         Vector3 tpos = this.isOffsetChangeRotatePoint ? target.position + offset : target.position;
@@ -217,7 +217,7 @@ public class RotateAroundTarget : MonoBehaviour
                 first_deltaY2 = this.endPosition.y - tpos.y;
                 first_deltaZ2 = this.endPosition.z - tpos.z;
 
-                y3 = (first_deltaY1 + first_deltaY2) / 2;
+                x3 = (first_deltaY1 + first_deltaY2) / 2;
                 z3 = (first_deltaZ1 + first_deltaZ2) / 2;
 
                 // 对起始点和终点进行差异判断，如果两个基本在一条直线上，则其运动曲线，为半圆,我们主要抽象的是球体上的一个重要截面的圆弧
@@ -227,7 +227,7 @@ public class RotateAroundTarget : MonoBehaviour
                     R = Mathf.Abs(first_deltaZ2 - first_deltaZ1) / 2;
                 }
 
-                first_a = (first_deltaZ2 - first_deltaZ1) / (first_deltaY2 * first_deltaY2 - first_deltaY1 * first_deltaY1);
+                first_a = first_deltaY2 * first_deltaY2 == first_deltaY1 * first_deltaY1 ? 0 : (first_deltaZ2 - first_deltaZ1) / (first_deltaY2 * first_deltaY2 - first_deltaY1 * first_deltaY1);
                 first_b = first_deltaZ1 - first_a * first_deltaY1 * first_deltaY1;
                 break;
             case CommonEnum.Axis.Y:
@@ -246,7 +246,7 @@ public class RotateAroundTarget : MonoBehaviour
                     R = Mathf.Abs(first_deltaZ2 - first_deltaZ1) / 2;
                 }
 
-                first_a = (first_deltaZ2 - first_deltaZ1) / (first_deltaX2 * first_deltaX2 - first_deltaX1 * first_deltaX1);
+                first_a = first_deltaX2 * first_deltaX2 == first_deltaX1 * first_deltaX1 ? 0 : (first_deltaZ2 - first_deltaZ1) / (first_deltaX2 * first_deltaX2 - first_deltaX1 * first_deltaX1);
                 first_b = first_deltaZ1 - first_a * first_deltaX1 * first_deltaX1;
                 break;
             default:
@@ -256,7 +256,7 @@ public class RotateAroundTarget : MonoBehaviour
                 first_deltaY2 = this.endPosition.y - tpos.y;
 
                 x3 = (first_deltaX1 + first_deltaX2) / 2;
-                y3 = (first_deltaY1 + first_deltaY2) / 2;
+                z3 = (first_deltaY1 + first_deltaY2) / 2;
 
                 // 对起始点和终点进行差异判断，如果两个基本在一条直线上，则其运动曲线，为半圆,我们主要抽象的是球体上的一个重要截面的圆弧
                 if (Mathf.Abs(first_deltaX1 - first_deltaX2) < 0.001f)
@@ -264,7 +264,7 @@ public class RotateAroundTarget : MonoBehaviour
                     R = Mathf.Abs(first_deltaY2 - first_deltaY1) / 2;
                 }
 
-                first_a = (first_deltaY2 - first_deltaY1) / (first_deltaX2 * first_deltaX2 - first_deltaX1 * first_deltaX1);
+                first_a = first_deltaX2 * first_deltaX2 == first_deltaX1 * first_deltaX1 ? 0 : (first_deltaY2 - first_deltaY1) / (first_deltaX2 * first_deltaX2 - first_deltaX1 * first_deltaX1);
                 first_b = first_deltaY1 - first_a * first_deltaX1 * first_deltaX1;
                 break;
         }

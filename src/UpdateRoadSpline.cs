@@ -33,7 +33,7 @@ public class UpdateRoadSpline : MonoBehaviour {
 		}
 		
 		Spline spline = trans.GetComponent<Spline>();
-		Scene scene = trans.parent.GetComponent<Scene>();
+		Scene scene = trans.parent != null ? trans.parent.GetComponent<Scene>() : null;
 		if (spline != null)
 		{
 			List<SplineNode> nodeList = new List<SplineNode>();

@@ -41,7 +41,11 @@ public class EndlessTests : Fresh
     {
         Veteran(4);
         Game.gameMode = Game.GameMode.Endless;
+        // A role's 5% coin bonus and a drawn 10% coin bonus add up.
+        Player.ChoseRoleId = 2;
+        Player.GetInstance().RandomAdditionId = 1;
         Player.GetInstance().InitEndless();
+        Assert.Equal(15f, Player.GetInstance().CoinsAddition);
         Facade.Instance.SendNotification((int)NotificationEnum.START_ENDLESS);
         Engine.Run(13.5f);
         // The blank scene fires no trigger: obstacles are laid just ahead of the car until its lives are gone.
