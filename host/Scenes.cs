@@ -84,7 +84,7 @@ public static class Scenes
         box.RateArr = new[] { 40, 10, 10, 10, 10, 10, 10 };
         box.MinValueArr = new[] { 100, 1, 1, 1, 1, 1, 1 };
         box.MaxValueArr = new[] { 500, 1, 1, 1, 1, 1, 1 };
-        Animators("/PopupUI/Anchor/UIEndlessCompleteForm/", "VIP1/Show", "VIP2/Show", "VIP3/Show");
+        Animators("/PopupUI/Anchor/UIEndlessCompleteForm/VIP/", "VIPGift1/Show", "VIPGift2/Show", "VIPGift3/Show");
         const string hud = "/GameUI/Anchor/UIGameForm/";
         for (int i = 1; i <= 5; i++)
         {

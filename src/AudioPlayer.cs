@@ -79,7 +79,9 @@ public class AudioPlayer : MonoBehaviour {
         if ((null!=trans.Find("Sound")) || (null!=trans.Find("Music"))){
             for (int i = trans.childCount - 1; i >= 0; i--)
             {
-                Destroy(trans.GetChild(i).gameObject);
+                // The editor refuses a deferred Destroy in edit mode.
+                if (Application.isPlaying) Destroy(trans.GetChild(i).gameObject);
+                else DestroyImmediate(trans.GetChild(i).gameObject);
 			}
 		}
         #endregion

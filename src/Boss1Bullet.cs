@@ -109,7 +109,7 @@ public class Boss1Bullet : Item
                     // The 3 second limit recycles a struck bomb that never reached a recycle
                     // trigger.
                     if (delayTime > 3f) recycleSelf();//超时强制自我回收
-                    if (fixedMove)
+                    else if (fixedMove)
                     {
                         trans.position = Vector3.Lerp(trans.position, targetPos, 0.1f);
                     }

@@ -1036,19 +1036,19 @@ public class Game : MonoBehaviour
                 cameraPathAnimator.gameObject.SetActive(false);
                 PlayerCar.instance.showStartCar(false, 1.2f);
                 
-                Transform point = path1.Find("Point1");
+                Transform point = path2.Find("Point1");
                 mainCamTrans.position = point.localPosition;
                 mainCamTrans.rotation = point.localRotation;
                 Go.killAllTweensWithTarget(mainCamTrans);
                 Go.to(mainCamTrans, 1.8f, new GoTweenConfig().localPosition(mainCamTrans.position + mainCamTrans.forward * 2.25f, false)).setOnCompleteHandler(_ =>
                 {
-                    point = path1.Find("Point2");
+                    point = path2.Find("Point2");
                     mainCamTrans.position = point.localPosition;
                     mainCamTrans.rotation = point.localRotation;
                     Go.killAllTweensWithTarget(mainCamTrans);
                     Go.to(mainCamTrans, 1.2f, new GoTweenConfig().localPosition(mainCamTrans.position + mainCamTrans.forward * 1.5f, false)).setOnCompleteHandler(_1 =>
                     {
-                        point = path1.Find("Point3");
+                        point = path2.Find("Point3");
                         mainCamTrans.position = point.localPosition;
                         mainCamTrans.rotation = point.localRotation;
                         Go.killAllTweensWithTarget(mainCamTrans);

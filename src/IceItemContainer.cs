@@ -97,6 +97,8 @@ public class IceItemContainer : IceBehaviour,IItemLayer,ITransform
             if (_MoveItem != null)
                 _MoveItem.Reset();
         }
+        else
+            _MoveItem = null;
     }
 
     public List<Transform> ActiveItems

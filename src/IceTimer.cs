@@ -99,7 +99,7 @@ public class IceTimer : MonoBehaviour
         _removeHandlers.Clear();
         _fixhandlers.Clear();
         _removeFixhandlers.Clear();
-        _instance.name = "IceTimer (0 timers)";
+        instance.name = "IceTimer (0 timers)";
 
     }
 
@@ -108,7 +108,7 @@ public class IceTimer : MonoBehaviour
     {
         _timers.Clear();
         _removeTimers.Clear();
-        _instance.name = "IceTimer (0 timers)";
+        instance.name = "IceTimer (0 timers)";
     }
 
     public static void ClearHandlers()

@@ -670,9 +670,9 @@ public class PlayerCar : MonoBehaviour
                 rotateSpeed.z = 0f;
                 carBody.localRotation = Quaternion.Slerp(carBody.localRotation, Quaternion.Euler(rotateSpeed), 0.1f);
             }
-            // A pitch over 5 degrees is treated as a tumble. The pitch is cleared and the body is
-            // pushed down.
-            if (Mathf.Abs(carBody.localEulerAngles.x) > 5f)
+            // A pitch over 5 degrees either way is treated as a tumble. The pitch is cleared and the
+            // body is pushed down.
+            if (Mathf.Abs(Mathf.DeltaAngle(0f, carBody.localEulerAngles.x)) > 5f)
             {
                 carBody.localEulerAngles = Global.VECTOR_ZERO;
                 if (!rigid.isKinematic)

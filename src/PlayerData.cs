@@ -179,10 +179,8 @@ public class PlayerData
 			if(LevelData[i,LEVEL_DATA_STATE] == LEVEL_UNLOCK ) Player.CurrentLevel = i;
 		}
 		
-		// The stored string is shifted by SALT again on load, but UpdateLastUpdatePowerTime stores
-		// the value as given. A value saved and reloaded therefore grows by 9527 ticks each time
-		// Init runs.
-		LastUpdatePowerTime = long.Parse(PlayerPrefs.GetString(LAST_UPDATE_POWER_TIME,SALT.ToString())) + SALT;
+		// The stored string already carries SALT, as UpdateLastUpdatePowerTime is given it.
+		LastUpdatePowerTime = long.Parse(PlayerPrefs.GetString(LAST_UPDATE_POWER_TIME,SALT.ToString()));
 		PowerRemaindertSecends = PlayerPrefs.GetInt(POWER_REMAINDER_SECENDS,SALT);
 
 		for(int i = 0;i < 8;i++)
@@ -305,7 +303,7 @@ public class PlayerData
 			Player.CurrentLevel = 0;
 			UpdateLevels(0,LEVEL_DATA_STATE,SALT);
 			UpdateLevels(0,LEVEL_DATA_SCORE,SALT);
-			UpdateLastUpdatePowerTime(DateTime.Now.Ticks);
+			UpdateLastUpdatePowerTime(DateTime.Now.Ticks + SALT);
 			// A new player starts with 30 power, 0 coins, 3 keys, car 0 and role 0.
 			UpdatePower(SALT+30);
 			UpdateCoins(SALT);
@@ -325,9 +323,11 @@ public class PlayerData
 					List<JsonData> data = JsonMapper.ToObject<List<JsonData>> (json);
 					// On success this takes the name from field "n" and the best score from field
 					// "s" of the first entry, the player's own; the board keeps scores without SALT.
-					// An empty list would fail at this index.
-					SetPlayerName((string)data[0] ["n"]);
-					UpdateEndlessBestScore((int)data[0] ["s"] + SALT);
+					// An empty list leaves both as they are.
+					if(data.Count > 0) {
+						SetPlayerName((string)data[0] ["n"]);
+						UpdateEndlessBestScore((int)data[0] ["s"] + SALT);
+					}
 				}
 				FacadeListener.OnIvyGetLeaderBoardsEvent -= OnResult;
 			};

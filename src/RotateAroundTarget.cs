@@ -44,10 +44,10 @@ public class RotateAroundTarget : MonoBehaviour
 
     void Awake()
     {
-        // computeCurve reads target.position, so target must be assigned before Awake.
+        // computeCurve reads target.position; without a target the curve waits for the setters.
         this.enabled = true;
         //create Curve
-        computeCurve();
+        if (target != null) computeCurve();
     }
 
     void Update()
@@ -94,10 +94,11 @@ public class RotateAroundTarget : MonoBehaviour
             case CommonEnum.Axis.X:
                 // When the ends are level on the first in-plane axis, the path is a half circle of
                 // radius rParam about their midpoint, swept from -π/2 to π/2. Example: position
-                // 0.5 gives angle 0, the point curvature × r past the midpoint on that axis.
+                // 0.5 gives angle 0, the point curvature × r past the midpoint on that axis. An end
+                // at a lower z than the start sweeps from π/2 to 3π/2, as the Y axis does.
                 if (Mathf.Abs(this.endPosition.y - this.startPosition.y) < 0.001f)
                 {
-                    angle = Mathf.PI * position - Mathf.PI / 2;
+                    angle = Mathf.PI * position + (this.endPosition.z - this.startPosition.z < 0 ? Mathf.PI / 2 : -Mathf.PI / 2);
 
                     deltaY = curvature * rParam * Mathf.Cos(angle) + x1Param;
                     deltaZ = rParam * Mathf.Sin(angle) + z1Param;
@@ -152,7 +153,8 @@ public class RotateAroundTarget : MonoBehaviour
             default:
                 if (Mathf.Abs(this.endPosition.x - this.startPosition.x) < 0.001f)
                 {
-                    angle = Mathf.PI * position - Mathf.PI / 2;
+                    // An end at a lower y than the start sweeps from π/2 to 3π/2.
+                    angle = Mathf.PI * position + (this.endPosition.y - this.startPosition.y < 0 ? Mathf.PI / 2 : -Mathf.PI / 2);
 
                     deltaX = curvature * rParam * Mathf.Cos(angle) + x1Param;
                     deltaY = rParam * Mathf.Sin(angle) + z1Param;

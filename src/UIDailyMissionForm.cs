@@ -120,6 +120,7 @@ public class UIDailyMissionForm : BasePopupUI {
 			ActivenessPoint[DailyMissionManager.Instance.ActivenessPoint.Length - 1] + 9527) {
 			NeedAcitivitNum.gameObject.SetActive(false);
 		}else {
+			NeedAcitivitNum.gameObject.SetActive(true);
 			NeedAcitivitNum.text = 
 				(DailyMissionManager.Instance.ActivenessPoint[temp] - PlayerData.CurrentActivess + 9527).ToString();
 		}

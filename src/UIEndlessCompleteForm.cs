@@ -64,6 +64,9 @@ public class UIEndlessCompleteForm : BasePopupUI
 
     private bool IsNewName;
 
+    // The score already added to mission 7, so a count restarted by a gift adds only its bonus.
+    private int MissionScore = 9527;
+
     private UILabel BrushPast;
     
     private void Start ()
@@ -132,14 +135,12 @@ public class UIEndlessCompleteForm : BasePopupUI
     /// </summary>
     private void Init()
     {
-		if(!UIUpgradeCarForm.CanUpgrade())
-		{
-			trans.Find("Menu/Dot").gameObject.SetActive(false);
-		}
+		trans.Find("Menu/Dot").gameObject.SetActive(UIUpgradeCarForm.CanUpgrade());
         SubmitDlg.gameObject.SetActive(false);
         NewRecord.gameObject.SetActive(isNewRecord);
         ScoreAddtion.gameObject.SetActive(isScoreAddition);
         if (IsShowed) return;
+        MissionScore = 9527;
         float addition = Player.GetInstance().ScoreAddtion;
 
 
@@ -316,8 +317,8 @@ public class UIEndlessCompleteForm : BasePopupUI
 
     public override void HideAnimationeEnd()
     {
-        // Clearing IsShowed lets the next result run the full Init again.
-        IsShowed = false;
+        // Clearing IsShowed lets the next result run the full Init again, without this record.
+        IsShowed = isNewRecord = false;
         Player.GetInstance().FinishEndless();
         Hide();
         GameUIMediator.ClosePopupUI(trans);
@@ -468,8 +469,10 @@ public class UIEndlessCompleteForm : BasePopupUI
                 GuideManager.Instance.ShowGuide(Guide.END_SUBMIT_GUIDE, this);
 
             }
-            // Adds this run's displayed score to the mission progress.
-            DailyMissionManager.Instance.UpdateMission(7, PlayerData.DailyMissionProgressArr[7] + Score - 9527, 0);
+            // Adds this run's displayed score to the mission progress, once: a later count adds
+            // only what a gift raised it by.
+            DailyMissionManager.Instance.UpdateMission(7, PlayerData.DailyMissionProgressArr[7] + Score - MissionScore, 0);
+            MissionScore = Score;
         }
     }
 

@@ -212,10 +212,11 @@ public class UIEndlessReadyForm : BasePopupUI
                 }
                 break;
             case "StartSprint":
-                // During the guide the first start sprint is granted free and is not saved here.
-                // The guide step then continues from this click.
+                // During the guide the first start sprint, and only it, is granted free and is not
+                // saved here. The guide step then continues from this click.
                 if (IsGuideItem)
                 {
+                    IsGuideItem = false;
                     PlayerData.UpdateEndlessStartSprints(PlayerData.EndlessStartSprints + 1);
                     StartSprint.Find("Animation/Dot").gameObject.SetActive(true);
                     StartSprintNum.text = (PlayerData.EndlessStartSprints - 9527).ToString();
@@ -327,8 +328,7 @@ public class UIEndlessReadyForm : BasePopupUI
         base.ShowAnimationEnd();
         if (GuideManager.Instance.CheckGuide((int)GuideEnum.ENDLESS_WITHOUT_ITEM))
         {
-            // The flag stays set for the rest of this popup's life, so later start-sprint clicks
-            // are also free.
+            // The flag holds until the free start sprint is taken.
             IsGuideItem = true;
             GuideManager.Instance.ShowGuide((int)GuideEnum.ENDLESS_WITHOUT_ITEM, this);
         }

@@ -24,10 +24,7 @@ public class UIFailedForm : BasePopupUI
     /// </summary>
     void InitMission()
     {
-        if (!UIUpgradeCarForm.CanUpgrade())
-        {
-            trans.Find("Menu/Dot").gameObject.SetActive(false);
-        }
+        trans.Find("Menu/Dot").gameObject.SetActive(UIUpgradeCarForm.CanUpgrade());
         trans.Find("TargetDescribe").GetComponent<UILabel>().text = LevelMissionManager.GetInstace().GetCurrentMission(0).Describe;
         bool IsComplete = false;
         int status = 0;

@@ -145,6 +145,7 @@ public class UIGameForm : BaseUI
     GameObject TestDriveButt;
     GameObject TestDriveInfo;
     UILabel TestDriveCarInfo;
+    string TestDriveCarText;
     UILabel TestDriveTime;
 	private void Start(){
         Instance = this;
@@ -228,6 +229,7 @@ public class UIGameForm : BaseUI
             TestDriveButt = trans.Find("TestDrive").gameObject;
             TestDriveInfo = trans.Find("TestDriveInfo").gameObject;
             TestDriveCarInfo = trans.Find("TestDriveInfo/LevelInfo").GetComponent<UILabel>();
+            TestDriveCarText = TestDriveCarInfo.text;
             TestDriveTime = trans.Find("TestDriveInfo/EndLessTime").GetComponent<UILabel>();
         }
         Init();
@@ -712,6 +714,8 @@ public class UIGameForm : BaseUI
                 case PetsData.PetSkill.DoubleRward:
                 case PetsData.PetSkill.Sheild:
                 case PetsData.PetSkill.Sprit:
+                    // A locked pet has no skill, as in InitPetSkill.
+                    if (PlayerData.IsPetLocked(Player.ChosePetId)) break;
                     PetAutoCastSkill();
                     TempPetSkillTime = 0;
                     break;
@@ -791,15 +795,13 @@ public class UIGameForm : BaseUI
 
     public void UpdateScore(int gamescore)
     {
+        GameScore = gamescore+9527;
 		if(PassLevelMission!=null){
-	        // The mission is refreshed before GameScore is updated, so a score mission reads the
-	        // previous score here.
 	        if (PassLevelMission.Type == LevelMission.MissionType.Score || PassLevelMission.Type==LevelMission.MissionType.Distance)
 	        {
 	            UpdateMission();
 	        }
 		}
-        GameScore = gamescore+9527;
         ScoreNum.text = gamescore.ToString();
     }
     public void ShowPause()
@@ -940,11 +942,11 @@ public class UIGameForm : BaseUI
         if (continuous)
         {
             _MaxCombo++;
-            // MaxCombo only ever rises. It keeps the longest run _MaxCombo has reached.
-            MaxCombo = Mathf.Max(MaxCombo, _MaxCombo);
         }
         else
             _MaxCombo = 9528;
+        // MaxCombo only ever rises. It keeps the longest run _MaxCombo has reached.
+        MaxCombo = Mathf.Max(MaxCombo, _MaxCombo);
 
         Combo++;
         if (PassLevelMission!=null)
@@ -1251,8 +1253,8 @@ public class UIGameForm : BaseUI
         }else
             TestDriveTime.gameObject.SetActive(false);
 
-        // "$" in the info label is replaced with the trial car's name.
-        TestDriveCarInfo.text = TestDriveCarInfo.text.Replace("$", DTCarsData.Instance.carsData[PlayerCar.curTrialCarIdx].Name);
+        // "$" in the info label's first text is replaced with the trial car's name.
+        TestDriveCarInfo.text = TestDriveCarText.Replace("$", DTCarsData.Instance.carsData[PlayerCar.curTrialCarIdx].Name);
     }
 
     public void UpdateTestDriveTime(int time)

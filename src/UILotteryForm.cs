@@ -664,6 +664,10 @@ public class UILotteryForm : BasePopupUI
                 PlayerData.UpdateLevelKeys(PlayerData.LevelKeys + rewardValue);
                 TipsManager.AddTip(TipsManager.TipType.TipLevelKey, rewardValue);
                 break;
+            case LotteryResultType.PetCard:
+                PlayerData.UpdatePetLotteryCards(PlayerData.PetLotteryCards + rewardValue);
+                TipsManager.AddTip(TipsManager.TipType.TipPetLotteryCard, rewardValue);
+                break;
             case LotteryResultType.Pet:
                 // A duplicate pet levels up. At max level it is refunded 5000 coins instead, and a
                 // locked pet is unlocked.

@@ -65,6 +65,8 @@ namespace UnityEngine
     {
         public static int targetFrameRate { get; set; }
         public static bool runInBackground { get; set; }
+        /// <summary>The stand-in has no edit mode: its scripts always run in play.</summary>
+        public static bool isPlaying { get { return true; } }
         /// <summary>The scene loads at the end of the frame, through the builder the start registered.</summary>
         public static AsyncOperation LoadLevelAsync(string name) { return Engine.RequestScene(name); }
     }

@@ -46,13 +46,7 @@ public class EndlessTests : Fresh
         Player.GetInstance().RandomAdditionId = 1;
         Player.GetInstance().InitEndless();
         Assert.Equal(15f, Player.GetInstance().CoinsAddition);
-        Facade.Instance.SendNotification((int)NotificationEnum.START_ENDLESS);
-        Engine.Run(13.5f);
-        // The blank scene fires no trigger: obstacles are laid just ahead of the car until its lives are gone.
-        Crash();
-        Engine.Run(0.5f);
-        Program.Click(Popups + "UIReviveForm/Close");
-        Engine.Run(4f);
+        EndlessRunLost();
 
         UIEndlessCompleteForm results = Form<UIEndlessCompleteForm>(Popups + "UIEndlessCompleteForm");
         Assert.True(GameUIMediator.isCurrentTransform(results.trans));
@@ -74,6 +68,25 @@ public class EndlessTests : Fresh
     }
 
     [Fact]
+    public void VipGiftClaimedAfterTheCountAddsTheRunsScoreToTheScoreMissionOnce()
+    {
+        Veteran(4);
+        PlayerData.UpdateIsVip(true);
+        Game.gameMode = Game.GameMode.Endless;
+        Player.GetInstance().InitEndless();
+        EndlessRunLost();
+        Assert.True(PlayerData.DailyMissionProgressArr[7] > PlayerData.SALT);
+        Assert.Equal(PlayerData.EndlessBestScore, PlayerData.DailyMissionProgressArr[7]);
+
+        // The gift restarts the count, which ends again.
+        Program.Click(Popups + "UIEndlessCompleteForm/VIP/VIPGift1/VIPGift1");
+        Engine.Run(4f);
+
+        Assert.Equal(PlayerData.EndlessBestScore, PlayerData.DailyMissionProgressArr[7]);
+        Assert.Empty(Engine.errors);
+    }
+
+    [Fact]
     public void TitlesRankButtonShowsThePlayersOwnRowBelowABetterPlayer()
     {
         PlayerPrefs.SetString("IvyStandIn.LeaderBoard",
@@ -90,5 +103,17 @@ public class EndlessTests : Fresh
         Assert.Equal("Ace", Form<UILabel>(Popups + "UIRankForm/RankBar/Animation/Name").text);
         Assert.Equal("300", Form<UILabel>(Popups + "UIRankForm/RankBar/Animation/Score").text);
         Assert.Empty(Engine.errors);
+    }
+
+    /// <summary>An endless run started as the map's Start does, lost, its revive declined, up to its results.</summary>
+    private static void EndlessRunLost()
+    {
+        Facade.Instance.SendNotification((int)NotificationEnum.START_ENDLESS);
+        Engine.Run(13.5f);
+        // The blank scene fires no trigger: obstacles are laid just ahead of the car until its lives are gone.
+        Crash();
+        Engine.Run(0.5f);
+        Program.Click(Popups + "UIReviveForm/Close");
+        Engine.Run(4f);
     }
 }
