@@ -1,5 +1,5 @@
 using UnityEngine;
-using LitJsonX;
+using LitJson;
 
 /// <summary>
 /// Car definitions and upgrade tables, loaded once from Resources/Data/CarsData on first access to

@@ -1,4 +1,4 @@
-using LitJsonX;
+using LitJson;
 using UnityEngine;
 using System.Collections.Generic;
 
@@ -96,7 +96,7 @@ public class DailyMissionManager
             MissionReward.Add(d);
         }
         // Takes whatever length the JSON array has, replacing the four-slot default.
-        ActivenessPoint = LitJsonX.JsonMapper.ToObject<int[]>(root["ActivenessPoint"].ToJson());
+        ActivenessPoint = LitJson.JsonMapper.ToObject<int[]>(root["ActivenessPoint"].ToJson());
     }
     /// <summary>
     /// missionid indexes both MissionArr and PlayerData.DailyMissionProgressArr, so it must be

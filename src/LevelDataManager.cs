@@ -1,7 +1,7 @@
 using NorvaDex.Attributes;
 using UnityEngine;
 using System.Collections.Generic;
-using LitJsonX;
+using LitJson;
 
 [System.Serializable]
 public class LevelDataManager

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using LitJsonX;
+using LitJson;
 
 /// <summary>
 /// Loads the lottery tables from Resources/Data/LotteryData.json.

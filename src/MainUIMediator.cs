@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using LitJsonX;
+using LitJson;
 using NorvaDex.Patterns;
 using NorvaDex.Interfaces;
 using Prime31.GoKitLite;

@@ -1,5 +1,5 @@
 using UnityEngine;
-using LitJsonX;
+using LitJson;
 
 /// <summary>
 /// Runs Awake in the editor too; it dumps the raw and reparsed JSON of Resources/Data/level0 and

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using NorvaDex.Interfaces;
-using LitJsonX;
+using LitJson;
 using UnityEngine;
 
 /// <summary>

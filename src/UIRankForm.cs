@@ -1,4 +1,4 @@
-using LitJsonX;
+using LitJson;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
