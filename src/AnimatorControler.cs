@@ -148,11 +148,11 @@ public class AnimatorControler : MonoBehaviour {
         // The collider stays off during the entry delay so the element cannot be pressed before it
         // enters.
         if(collider!=null)collider.enabled = false;
-        StartCoroutine(DelayTime.DelayToDo(new Action(() =>
+        StartCoroutine(DelayTime.DelayToDo(() =>
         {
             转换状态(动画状态.进场状态);
             if (collider != null) collider.enabled = true;
-        }),进场动画延时));
+        },进场动画延时));
            
     }
     /// <summary>
@@ -164,7 +164,7 @@ public class AnimatorControler : MonoBehaviour {
         {
             return;
         }
-        StartCoroutine(DelayTime.DelayToDo(new Action(() => { 转换状态(动画状态.普通状态); }), 普通动画延时));
+        StartCoroutine(DelayTime.DelayToDo(() => { 转换状态(动画状态.普通状态); }, 普通动画延时));
          
     }
     /// <summary>
@@ -179,10 +179,10 @@ public class AnimatorControler : MonoBehaviour {
         转换状态(动画状态.选中状态);
 
         // The selected state lasts 选中动画时长 seconds, then it returns to the normal state.
-        StartCoroutine(DelayTime.DelayToDo(new Action(() =>
+        StartCoroutine(DelayTime.DelayToDo(() =>
         {
             转换状态(动画状态.普通状态);
-        }), 选中动画时长));
+        }, 选中动画时长));
     }
     /// <summary>
     /// 播放出场动画,如果存在进场动画需要执行该方法的话,该方法需要加延时,并调用播放进场动画方法执行.
@@ -193,7 +193,7 @@ public class AnimatorControler : MonoBehaviour {
         {
             return;
         }
-        StartCoroutine(DelayTime.DelayToDo(new Action(() => { 转换状态(动画状态.出场状态); }), 出场动画延时));
+        StartCoroutine(DelayTime.DelayToDo(() => { 转换状态(动画状态.出场状态); }, 出场动画延时));
     }
     void OnPress(bool isOver)
     {

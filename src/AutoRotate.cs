@@ -197,7 +197,7 @@ public class AutoRotate : MonoBehaviour
                 removeColliders<WheelCollider>();
                 removeColliders<TerrainCollider>();
 
-                this.coli = gameObject.GetComponent<BoxCollider>() as BoxCollider;
+                this.coli = gameObject.GetComponent<BoxCollider>();
 
                 if (coli == null)
                 {
@@ -212,7 +212,7 @@ public class AutoRotate : MonoBehaviour
                 removeColliders<WheelCollider>();
                 removeColliders<TerrainCollider>();
 
-                this.coli = gameObject.GetComponent<SphereCollider>() as SphereCollider;
+                this.coli = gameObject.GetComponent<SphereCollider>();
 
                 if (coli == null)
                 {
@@ -227,7 +227,7 @@ public class AutoRotate : MonoBehaviour
                 removeColliders<WheelCollider>();
                 removeColliders<TerrainCollider>();
 
-                this.coli = gameObject.GetComponent<CapsuleCollider>() as CapsuleCollider;
+                this.coli = gameObject.GetComponent<CapsuleCollider>();
 
                 if (coli == null)
                 {
@@ -242,7 +242,7 @@ public class AutoRotate : MonoBehaviour
                  removeColliders<WheelCollider>();
                  removeColliders<TerrainCollider>();
 
-                 this.coli = gameObject.GetComponent<MeshCollider>() as MeshCollider;
+                 this.coli = gameObject.GetComponent<MeshCollider>();
 
                 if (coli == null)
                 {
@@ -257,7 +257,7 @@ public class AutoRotate : MonoBehaviour
                 removeColliders<MeshCollider>();
                 removeColliders<TerrainCollider>();
 
-                this.coli = gameObject.GetComponent<WheelCollider>() as WheelCollider;
+                this.coli = gameObject.GetComponent<WheelCollider>();
 
                 if (coli == null)
                 {
@@ -271,7 +271,7 @@ public class AutoRotate : MonoBehaviour
                 removeColliders<MeshCollider>();
                 removeColliders<WheelCollider >();
 
-                this.coli = gameObject.GetComponent<TerrainCollider>() as TerrainCollider;
+                this.coli = gameObject.GetComponent<TerrainCollider>();
 
                 if (coli == null)
                 {

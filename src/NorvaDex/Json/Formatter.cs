@@ -41,7 +41,7 @@ namespace NorvaDex.Json
 					stringBuilder.Append(c2);
 					if (c == null)
 					{
-						c = new char?(c2);
+						c = c2;
 					}
 					else
 					{
