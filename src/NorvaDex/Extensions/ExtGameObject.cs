@@ -9,9 +9,7 @@ namespace NorvaDex.Extensions
         /// </summary>
         public static T GetSafeComponent<T>(this GameObject obj) where T : MonoBehaviour
         {
-            T t = obj.GetComponent<T>();
-
-            return t;
+            return obj.GetComponent<T>();
         }
     }
 }
