@@ -14,8 +14,8 @@ public class CalculateAngle : MonoBehaviour
         return radToDegree(Mathf.Atan((to.y - form.y) / (to.x - form.x)));
     }
 
-    public static float radToDegree(float radius)
+    public static float radToDegree(float radians)
     {
-        return (radius * 180) / Mathf.PI;
+        return (radians * 180) / Mathf.PI;
     }
 }

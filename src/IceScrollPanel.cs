@@ -99,7 +99,7 @@ public class IceScrollPanel : IceBehaviour
         {
             MonoBehaviour[] scripts = ScrollContent.GetComponents<MonoBehaviour>();
             // This stays true when no component on ScrollContent implements IItemLayer.
-            bool isFound = true;
+            bool notFound = true;
             foreach (var script in scripts)
             {
                 if (script is IItemLayer)
@@ -108,11 +108,11 @@ public class IceScrollPanel : IceBehaviour
                     // The content's position at Start becomes the resting bound that snap-back
                     // returns to.
                     scrollContentStart = new Vector2(ScrollContent.transform.localPosition.x, ScrollContent.transform.localPosition.y);
-                    isFound = false;
+                    notFound = false;
                     break;
                 }
             }
-            if (isFound)
+            if (notFound)
             {
                 Debug.LogError("The scroll content object must add the component that implements the interface IItemLayer !");
             }
