@@ -64,8 +64,8 @@ public class GuideManager
         return true;
     }
 
-    public bool CheckGuide(int p)
+    public bool CheckGuide(int guideId)
     {
-        return PlayerData.GuideId[p];
+        return PlayerData.GuideId[guideId];
     }
 }

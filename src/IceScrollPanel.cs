@@ -288,7 +288,7 @@ public class IceScrollPanel : IceBehaviour
             if (layer != null && layer.MoveItem != null)
             {
                 IceMoveItem nextItem = layer.MoveItem.First;
-                Vector3 tempPos1 = Vector3.zero;
+                Vector3 itemPos = Vector3.zero;
                 float low = 0;
                 float high = 0;
                 if (ScrollType == SCROLL_STYLE.HORIZONTAL)
@@ -300,22 +300,22 @@ public class IceScrollPanel : IceBehaviour
                     high = halfOffsetX + contentOffset.x;
                     while (nextItem != null)
                     {
-                        tempPos1 = nextItem.Trans.localPosition;
+                        itemPos = nextItem.Trans.localPosition;
                         // scrollSpeed is applied per frame, not per second. An item beyond the
                         // edge is handed to MoveToLast or MoveToFirst instead of being moved that
                         // frame.
-                        if (scrollSpeed < 0 && tempPos1.x < low)
+                        if (scrollSpeed < 0 && itemPos.x < low)
                         {
                             nextItem.MoveToLast();
                         }
-                        else if (scrollSpeed > 0 && tempPos1.x > high)
+                        else if (scrollSpeed > 0 && itemPos.x > high)
                         {
                             nextItem.MoveToFirst();
                         }
                         else
                         {
-                            tempPos1.x += scrollSpeed;
-                            nextItem.Trans.localPosition = tempPos1;
+                            itemPos.x += scrollSpeed;
+                            nextItem.Trans.localPosition = itemPos;
                         }
                         nextItem = nextItem.Next;
                     }
@@ -327,19 +327,19 @@ public class IceScrollPanel : IceBehaviour
                     high = halfOffsetY + contentOffset.y;
                     while (nextItem != null)
                     {
-                        tempPos1 = nextItem.Trans.localPosition;
-                        if (scrollSpeed < 0 && tempPos1.y < low)
+                        itemPos = nextItem.Trans.localPosition;
+                        if (scrollSpeed < 0 && itemPos.y < low)
                         {
                             nextItem.MoveToLast();
                         }
-                        else if (scrollSpeed > 0 && tempPos1.y > high)
+                        else if (scrollSpeed > 0 && itemPos.y > high)
                         {
                             nextItem.MoveToFirst();
                         }
                         else
                         {
-                            tempPos1.y += scrollSpeed;
-                            nextItem.Trans.localPosition = tempPos1;
+                            itemPos.y += scrollSpeed;
+                            nextItem.Trans.localPosition = itemPos;
                         }
                         nextItem = nextItem.Next;
                     }

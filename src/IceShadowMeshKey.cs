@@ -9,9 +9,9 @@ public class IceShadowMeshKey
     public bool isStatic;
     public Material mat;
 
-    public IceShadowMeshKey(Material m, bool s)
+    public IceShadowMeshKey(Material mat, bool isStatic)
     {
-        isStatic = s;
-        mat = m;
+        this.isStatic = isStatic;
+        this.mat = mat;
     }
 }

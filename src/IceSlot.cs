@@ -81,10 +81,10 @@ public class IceSlot : MonoBehaviour
         int id = 0;
         this.Item = null;
         IceMoveItem item = null;
-        foreach (var item1 in this.Items)
+        foreach (var itemTrans in this.Items)
         {
             // Items are created unlinked and chained here through Next and Prev.
-            item = new IceMoveItem(item1, id++, this.ItemHeight, this.ItemHeight, this.ItemOffset, DIR.UP, null);
+            item = new IceMoveItem(itemTrans, id++, this.ItemHeight, this.ItemHeight, this.ItemOffset, DIR.UP, null);
             if (this.Item != null)
             {
                 this.Item.Next = item;
@@ -199,9 +199,9 @@ public class IceSlot : MonoBehaviour
             float rate = UnityEngine.Random.Range(0f, 1f);
             float r = 0;
             int i = 0;
-            foreach (float rate1 in this.Rates)
+            foreach (float itemRate in this.Rates)
             {
-                r += rate1;
+                r += itemRate;
                 if (rate <= r)
                 {
                     idx = i;

@@ -37,56 +37,56 @@ public class IceTimer : MonoBehaviour
         return t;
     }
     //暂停
-    public static void Pause(TimerObj obj)
+    public static void Pause(TimerObj timer)
     {
-        if (obj != null)
+        if (timer != null)
         {
-            obj.Pause();
+            timer.Pause();
         }
     }
     //恢复
-    public static void Resume(TimerObj obj)
+    public static void Resume(TimerObj timer)
     {
-        if (obj != null)
+        if (timer != null)
         {
-            obj.Resume();
+            timer.Resume();
         }
     }
     //重置
-    public static void Reset(TimerObj obj)
+    public static void Reset(TimerObj timer)
     {
-        if (obj != null)
+        if (timer != null)
         {
-            obj.Reset();
+            timer.Reset();
         }
     }
     //强制完成
-    public static void ForceComplete(TimerObj obj)
+    public static void ForceComplete(TimerObj timer)
     {
         // When onComplete is null this does nothing: the timer is neither completed nor disposed.
-        if (obj != null && obj.onComplete != null)
+        if (timer != null && timer.onComplete != null)
         {
-            obj.onComplete();
-            if (obj.autoDispose)
+            timer.onComplete();
+            if (timer.autoDispose)
             {
-                Destroy(obj);
+                Destroy(timer);
             }
         }
     }
     //销毁
-    public static void Destroy(TimerObj obj)
+    public static void Destroy(TimerObj timer)
     {
-        if (obj != null)
+        if (timer != null)
         {
-            obj.Dispose();
+            timer.Dispose();
         }
     }
     //在队列查找完成的延迟，并销毁
-    public static void Remove(TimerObj obj) {
+    public static void Remove(TimerObj timer) {
         // Removal is deferred to the end of the next FixedUpdate, so a timer can remove itself
         // from inside its own callback. The name shows the count minus pending removals.
-        if (_timers.Contains (obj)) {
-            _removeTimers.Add (obj);
+        if (_timers.Contains (timer)) {
+            _removeTimers.Add (timer);
         }
         _instance.name = "IceTimer (" + (_timers.Count - _removeTimers.Count) + " timers)";
     }

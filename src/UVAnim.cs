@@ -20,9 +20,9 @@ public class UVAnim : MonoBehaviour
 
 			// Frame index into a countX by countY sheet. For example, speed 10 at 0.6 s gives
 			// frame 6, so offsetX is 1.5 and offsetY is -(6-2)/4/4 = -0.25.
-			float ttt=(Mathf.Floor(uvTime*animSpeed)); 
-			offsetX=ttt/countX;
-			offsetY=-(ttt-(ttt%(countX)))/countY/countX;
+			float frame=(Mathf.Floor(uvTime*animSpeed)); 
+			offsetX=frame/countX;
+			offsetY=-(frame-(frame%(countX)))/countY/countX;
 			renderer.material.SetTextureOffset ("_MainTex", new Vector2 (offsetX, offsetY));
 			uvTime+=Time.deltaTime;
 			

@@ -77,9 +77,9 @@ public class GoTweenConfig
     }
 
     /// <summary>GoUpdateType.FixedUpdate ticks the tween in FixedUpdate; any other type in Update.</summary>
-    public GoTweenConfig setUpdateType(Enum setUpdateType)
+    public GoTweenConfig setUpdateType(Enum updateType)
     {
-        fixedUpdate = setUpdateType.ToString() == "FixedUpdate";
+        fixedUpdate = updateType.ToString() == "FixedUpdate";
         return this;
     }
 

@@ -29,73 +29,73 @@ namespace NorvaDex.Json
 			StringBuilder stringBuilder = new StringBuilder(input.Length * 2);
 			// Holds the opening quote while inside a string and is null outside. Structure
 			// characters are formatted only when it is null.
-			char? c = null;
-			int num = 0;
+			char? quote = null;
+			int depth = 0;
 			for (int i = 0; i < input.Length; i++)
 			{
-				char c2 = input[i];
-				switch (c2)
+				char ch = input[i];
+				switch (ch)
 				{
 				case '"':
 				case '\'':
-					stringBuilder.Append(c2);
-					if (c == null)
+					stringBuilder.Append(ch);
+					if (quote == null)
 					{
-						c = c2;
+						quote = ch;
 					}
 					else
 					{
 						// Only the opening kind of quote closes the string. It was just appended, so
 						// this checks the backslashes before it.
-						if (c2 == c && !Formatter.IsEscaped(stringBuilder, stringBuilder.Length - 1))
+						if (ch == quote && !Formatter.IsEscaped(stringBuilder, stringBuilder.Length - 1))
 						{
-							c = null;
+							quote = null;
 						}
 					}
 					break;
 				case ',':
-					stringBuilder.Append(c2);
-					if (c == null)
+					stringBuilder.Append(ch);
+					if (quote == null)
 					{
 						stringBuilder.AppendLine();
-						Formatter.AppendIndent(stringBuilder, num);
+						Formatter.AppendIndent(stringBuilder, depth);
 					}
 					break;
 				case '[':
 				case '{':
-					stringBuilder.Append(c2);
-					if (c == null)
+					stringBuilder.Append(ch);
+					if (quote == null)
 					{
 						stringBuilder.AppendLine();
-						Formatter.AppendIndent(stringBuilder, ++num);
+						Formatter.AppendIndent(stringBuilder, ++depth);
 					}
 					break;
 				case ']':
 				case '}':
-					if (c == null)
+					if (quote == null)
 					{
 						stringBuilder.AppendLine();
-						// An extra closing bracket makes num negative. AppendIndent then writes no
+						// An extra closing bracket makes depth negative. AppendIndent then writes no
 						// indent.
-						Formatter.AppendIndent(stringBuilder, --num);
+						Formatter.AppendIndent(stringBuilder, --depth);
 					}
-					stringBuilder.Append(c2);
+					stringBuilder.Append(ch);
 					break;
 				case ':':
-					if (c == null)
+					if (quote == null)
 					{
 						stringBuilder.Append(" : ");
 					}
 					else
 					{
-						stringBuilder.Append(c2);
+						stringBuilder.Append(ch);
 					}
 					break;
 				default:
 					// Whitespace outside strings is dropped, so any existing layout is replaced.
-					if (c != null || !Char.IsWhiteSpace(c2))
+					if (quote != null || !Char.IsWhiteSpace(ch))
 					{
-						stringBuilder.Append(c2);
+						stringBuilder.Append(ch);
 					}
 					break;
 				}
