@@ -382,7 +382,7 @@ public class PlayerCar : MonoBehaviour
         }
 
         canCalcDis = true;
-        if (PlayerData.IsGuiding && (int)Game.gameMode == 0 && Game.curSceneId == 0 && Game.curLevelId == 0)
+        if (PlayerData.IsGuiding && Game.gameMode == Game.GameMode.Level && Game.curSceneId == 0 && Game.curLevelId == 0)
         {
             canCalcDis = false;
             UIGameForm.Instance.HideUI();
@@ -510,7 +510,7 @@ public class PlayerCar : MonoBehaviour
             passedTime = 0f;
             rigid.isKinematic = true;
             rigid.useGravity = false;
-            if (PlayerData.IsGuiding && (int)Game.gameMode == 0 && Game.curSceneId == 0 && Game.curLevelId == 0)
+            if (PlayerData.IsGuiding && Game.gameMode == Game.GameMode.Level && Game.curSceneId == 0 && Game.curLevelId == 0)
             {
                 Game.instance.showStart(false);
             }
@@ -2380,8 +2380,8 @@ public class PlayerCar : MonoBehaviour
     /// </summary>
     public void bossDie()
     {
-        // The boss death camera and level completion only apply in game mode 0.
-        if ((int)Game.gameMode == 0)
+        // The boss death camera and level completion only apply in level mode.
+        if (Game.gameMode == Game.GameMode.Level)
         {
             bossDying = true;
             completed = true;
@@ -2404,7 +2404,7 @@ public class PlayerCar : MonoBehaviour
     /// </summary>
     public void bossLastBloodReadyDie()
     {
-        if (null != boss && (int)Game.gameMode == 0)
+        if (null != boss && Game.gameMode == Game.GameMode.Level)
         {
             bossDying = true;
             Game.levelComplete = true;
