@@ -316,7 +316,7 @@ public class Game : MonoBehaviour
 			if (null == instance || false == instance.test)
 			{
 				int levelId = Player.ChoseLevelId;
-				curSceneId = (int)(levelId / 10);
+				curSceneId = levelId / 10;
 				curLevelId = levelId;
 			}
 			

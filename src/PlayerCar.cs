@@ -3081,7 +3081,7 @@ public class PlayerCar : MonoBehaviour
         Transform trans = Game.instance.getTrans("TankBullet", "Props/");
         if(null != trans)
         {
-            TankBullet bullet = (TankBullet)trans.GetComponent<TankBullet>();
+            TankBullet bullet = trans.GetComponent<TankBullet>();
             if(null != bullet)
             {
                 AudioPlayer.instance.playSound(Global.GameSound.坦克射击.ToString());
@@ -3099,7 +3099,7 @@ public class PlayerCar : MonoBehaviour
         Transform trans = Game.instance.getTrans("PlaneBullet", "Props/");
         if(null != trans)
         {
-            PlaneBullet bullet = (PlaneBullet)trans.GetComponent<PlaneBullet>();
+            PlaneBullet bullet = trans.GetComponent<PlaneBullet>();
             if(null != bullet)
             {
                 bullet.reset(planeBulletPos, targetObj);
