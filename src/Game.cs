@@ -160,7 +160,7 @@ public class Game : MonoBehaviour
 
 	void Awake()
 	{
-		Application.targetFrameRate = 45;
+		Application.targetFrameRate = Global.FRAME_RATE;
 		test = false;
 		#if UNITY_EDITOR
 			Debug.Log("[是否是测试模式]" + test);
@@ -640,7 +640,7 @@ public class Game : MonoBehaviour
 		if (LevelMissionManager.GetInstace().GetCurrentMission().Type == LevelMission.MissionType.CatchEnemy)
 		{
 			propRacing = false;
-            Instantiate(Resources.Load("Car/NpcCar" + Random.Range(carId, 8)));
+            Instantiate(Resources.Load("Car/NpcCar" + Random.Range(carId, Global.TOTAL_CAR)));
 		}
 		else if (test && testPropNpc || LevelMissionManager.GetInstace().GetCurrentMission().Type == LevelMission.MissionType.PropRace)
 		{
@@ -650,7 +650,7 @@ public class Game : MonoBehaviour
 			int newCarId = 0;
 			for (int i = 0; i < 2; i++)
 			{
-				newCarId = Random.Range(carId, 8);
+				newCarId = Random.Range(carId, Global.TOTAL_CAR);
 				npcCar = (NpcCar)Instantiate(Resources.Load<NpcCar>("Car/NpcCar" + newCarId));
 				propNpcs.Add(npcCar);
 				if (i == 0)
@@ -663,7 +663,7 @@ public class Game : MonoBehaviour
 				}
 				
 				//新车子的ID值设定（设定为当前玩家车子之后的ID）
-				if ((carId + 1) < 8)
+				if ((carId + 1) < Global.TOTAL_CAR)
 				{
 					carId++;
 				}
