@@ -351,7 +351,7 @@ public class PlayerCar : MonoBehaviour
     {
         // Sprint burns 30 gas per second, charged once per physics step. For example, a 0.02 s
         // step drains 0.6 per step.
-        deNitroNum = -30f * Time.fixedDeltaTime;
+        deNitroNum = -Global.NITRO_DENUM * Time.fixedDeltaTime;
         if (Game.gameMode == Game.GameMode.Endless && Player.GetInstance().UseComboLastTime)
         {
             extraComboTime = 3f;
@@ -370,10 +370,10 @@ public class PlayerCar : MonoBehaviour
         Vector3 size = brushCollider.size;
         // The radar bonus lengthens the near-miss box from 8 to 12. The centre moves from 3.5 to
         // 5.5, so the rear edge stays at −0.5 and only the front edge reaches further.
-        size.z = 8f * radarScale;
+        size.z = Global.BRUSH_PAST_SIZE_Z * radarScale;
         brushCollider.size = size;
         size = brushCollider.center;
-        size.z = 3.5f + 8f * Mathf.Abs(radarScale - 1f) * 0.5f;
+        size.z = Global.BRUSH_PAST_POS_Z + Global.BRUSH_PAST_SIZE_Z * Mathf.Abs(radarScale - 1f) * 0.5f;
         brushCollider.center = size;
 
         if (null != pet)
@@ -626,7 +626,7 @@ public class PlayerCar : MonoBehaviour
             //飞行类的车冲刺时升到固定高度
             if (curTrialCarIdx == 6 || curTrialCarIdx == 7 || (curTrialCarIdx < 0 && (Game.instance.curCarId == 6 || Game.instance.curCarId == 7)))
             {
-                rotateSpeed.y = Mathf.Lerp(rotateSpeed.y, 2f, 0.1f);
+                rotateSpeed.y = Mathf.Lerp(rotateSpeed.y, Global.PLANE_FLY_H, 0.1f);
             }
         }
         carBody.localPosition = rotateSpeed;
@@ -707,15 +707,15 @@ public class PlayerCar : MonoBehaviour
             // view. Cars 6 and 7 use an even closer camera with an 80 degree field of view.
             if (curTrialCarIdx == 4 || (curTrialCarIdx < 0 && Game.instance.curCarId == 4))
             {
-                camDis = Mathf.Lerp(camDis, 10.5f, 0.05f);
-                camH = Mathf.Lerp(camH, 7f, 0.1f);
+                camDis = Mathf.Lerp(camDis, Global.BOAT_CAM_DIS, 0.05f);
+                camH = Mathf.Lerp(camH, Global.BOAT_CAM_H, 0.1f);
                 Game.mainCam.fieldOfView = Mathf.Lerp(Game.mainCam.fieldOfView, Game.instance.speedFieldView, 0.1f);
             }
             else if (curTrialCarIdx == 6 || curTrialCarIdx == 7 || (curTrialCarIdx < 0 && (Game.instance.curCarId == 6 || Game.instance.curCarId == 7)))
             {
-                camDis = Mathf.Lerp(camDis, 7f, 0.05f);
-                camH = Mathf.Lerp(camH, 5f, 0.1f);
-                Game.mainCam.fieldOfView = Mathf.Lerp(Game.mainCam.fieldOfView, 80f, 0.1f);
+                camDis = Mathf.Lerp(camDis, Global.PLANE_CAM_DIS, 0.05f);
+                camH = Mathf.Lerp(camH, Global.PLANE_CAM_H, 0.1f);
+                Game.mainCam.fieldOfView = Mathf.Lerp(Game.mainCam.fieldOfView, Global.PLANE_CAM_FIELD, 0.1f);
             }
         }
         else
@@ -723,7 +723,7 @@ public class PlayerCar : MonoBehaviour
             camH = Mathf.Lerp(camH, Game.instance.camH, 0.1f);
             if (speedState && !showEnd)
             {
-                camDis = Mathf.Lerp(camDis, 6f, 0.05f);
+                camDis = Mathf.Lerp(camDis, Global.SPEED_CAM_DIS, 0.05f);
                 Game.mainCam.fieldOfView = Mathf.Lerp(Game.mainCam.fieldOfView, Game.instance.speedFieldView, 0.3f);
             }
             else
@@ -880,7 +880,7 @@ public class PlayerCar : MonoBehaviour
 
                     // A swipe must move more than 15 pixels along an axis. The axis with the
                     // largest projection wins, because each later check must beat the best so far.
-                    float minDot = 15f;
+                    float minDot = Global.CHECK_INPUT_DIS;
                     float dot = Vector3.Dot(direct, Global.VECTOR_UP);
                     if (dot > minDot)
                     {
@@ -1302,7 +1302,7 @@ public class PlayerCar : MonoBehaviour
                     roadIdx = 0;
                     roadPosX = roadIdx * roadWidth;
                     Go.killAllTweensWithTarget(carBody);
-                    Go.to(carBody, 0.5f, new GoTweenConfig().scale(Global.VECTOR_ONE * 3f, false));
+                    Go.to(carBody, 0.5f, new GoTweenConfig().scale(Global.VECTOR_ONE * Global.BOAT_MAX_SCALE, false));
                 }
                 else if (curTrialCarIdx == 6 || (curTrialCarIdx < 0 && Game.instance.curCarId == 6))
                 {
@@ -1600,7 +1600,7 @@ public class PlayerCar : MonoBehaviour
                 comboTime += deltaT;
                 // The combo window is 2 s, or 5 s when the endless combo bonus is active (see
                 // Start). Each new combo resets comboTime to 0.
-                if (comboTime > 2f + extraComboTime)
+                if (comboTime > Global.COMBO_TIME + extraComboTime)
                 {
                     comboState = false;
                     comboTime = 0f;
@@ -1645,7 +1645,7 @@ public class PlayerCar : MonoBehaviour
 
             if (jumpState)
             {
-                rigid.AddForce(new Vector3(0f, -0.7f, 0f), ForceMode.VelocityChange);
+                rigid.AddForce(new Vector3(0f, Global.JUMP_DOWN_FORCE, 0f), ForceMode.VelocityChange);
                 carBody.localEulerAngles = Global.VECTOR_ZERO;
                 jumpTime += deltaT;
                 // A landing is only accepted 0.5 s after takeoff, so the ray does not hit the road
@@ -1743,7 +1743,7 @@ public class PlayerCar : MonoBehaviour
                 // During a guide pause, the speed falls linearly from the base car speed to 0 over
                 // 0.5 s. When the pause ends, the car stays at 0 until hideGuide restores
                 // curMaxSpeed.
-                moveSpeed = DTCarsData.Instance.GetSlineSpeed(0) * 250 / curSplineLen * guidePauseTime / 0.5f;
+                moveSpeed = DTCarsData.Instance.GetSlineSpeed(0) * Global.NORMAL_ROAD_LEN / curSplineLen * guidePauseTime / 0.5f;
             }
 
             // Test drives are only timed in endless mode; when the time runs out, the car is
@@ -1995,7 +1995,7 @@ public class PlayerCar : MonoBehaviour
         jumpState = true;
         // The car takes off at 16 up and jumpState pulls it down by 0.7 every step, so the jump
         // height depends on the physics step rate.
-        rigid.AddForce(new Vector3(0f, 16f, 0f), ForceMode.VelocityChange);
+        rigid.AddForce(new Vector3(0f, Global.JUMP_FORCE, 0f), ForceMode.VelocityChange);
         playAnim(ManAnimState.Jump);
     }
 
@@ -2302,14 +2302,14 @@ public class PlayerCar : MonoBehaviour
             // Multiplying by 250/len makes the fraction-per-second represent the same world speed
             // on splines of any length. For example, base speed 0.2 gives 0.2 on a 250-long spline
             // and 0.1 on a 500-long one.
-            initSpeed =  DTCarsData.Instance.GetSlineSpeed(curTrialCarIdx < 0 ? Game.instance.curCarId : curTrialCarIdx) * 250f / curSplineLen;
+            initSpeed =  DTCarsData.Instance.GetSlineSpeed(curTrialCarIdx < 0 ? Game.instance.curCarId : curTrialCarIdx) * Global.NORMAL_ROAD_LEN / curSplineLen;
             // Each endless speed-up (at most 5, see endlessSpeedUp) adds speedUpValue, scaled the
             // same way, and the total is then capped at maxSpeed scaled the same way.
-            curMaxSpeed = initSpeed + Game.instance.speedUpValue * 250f / curSplineLen * speedUpTimes;
+            curMaxSpeed = initSpeed + Game.instance.speedUpValue * Global.NORMAL_ROAD_LEN / curSplineLen * speedUpTimes;
             speedStateSpeed = Global.CAR_SPEED_STATE_INVERSE_RATIO / curSplineLen;
-            if (curMaxSpeed > Game.instance.maxSpeed * 250f / curSplineLen)
+            if (curMaxSpeed > Game.instance.maxSpeed * Global.NORMAL_ROAD_LEN / curSplineLen)
             {
-                curMaxSpeed = Game.instance.maxSpeed * 250f / curSplineLen;
+                curMaxSpeed = Game.instance.maxSpeed * Global.NORMAL_ROAD_LEN / curSplineLen;
             }
         }
     }
@@ -2954,7 +2954,7 @@ public class PlayerCar : MonoBehaviour
                 UIGameForm.Instance.UpdateLife(-1);
             }
         }
-        trialCarTime = 20f;
+        trialCarTime = Global.MAX_TRIAL_CAR_TIME;
 
         brushPastTime = DTCarsData.Instance.GetAbility(carIdx, DTCarsData.CarsAbility.SprintTime);
         UIGameForm.Instance.MaxGasProgress = DTCarsData.Instance.GetAbility(carIdx, DTCarsData.CarsAbility.Gas) + 9527f;
@@ -2963,7 +2963,7 @@ public class PlayerCar : MonoBehaviour
         // body so that blinking and invisibility affect the visible model.
         GameUIMediator.ShowWhiteMask(0.2f, 0f, () =>
         {
-            trialCarTime = 20f;
+            trialCarTime = Global.MAX_TRIAL_CAR_TIME;
             carAnim.Stop();
             resetFlashMaterial();
             shadowObj.SetActive(false);
@@ -3045,7 +3045,7 @@ public class PlayerCar : MonoBehaviour
             }
         }
         UIGameForm.Instance.HideTestDriveInfo();
-        trialCarTime = 20f;
+        trialCarTime = Global.MAX_TRIAL_CAR_TIME;
         brushPastTime = DTCarsData.Instance.GetAbility(Game.instance.curCarId, DTCarsData.CarsAbility.SprintTime);
         UIGameForm.Instance.MaxGasProgress = DTCarsData.Instance.GetAbility(Game.instance.curCarId, DTCarsData.CarsAbility.Gas) + 9527f;
         flashCar(0);
