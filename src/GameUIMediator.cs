@@ -296,19 +296,19 @@ public class GameUIMediator : Mediator {
 
 		case (int)NotificationEnum.UI_MENU:
 			// The second argument becomes UILoadingForm.LoadFormId for the next scene.
-			LoadScene ("UI", 20);
+			LoadScene ("UI", Notifications.LOADING_TO_MAIN);
 			break;
 
 		case (int)NotificationEnum.UI_NEXTLEVEL:
-			LoadScene ("UI", 21);
+			LoadScene ("UI", Notifications.LOADING_TO_SELECTCAR);
 			break;
 
 		case (int)NotificationEnum.UI_PLAYAGAIN:
-			LoadScene ("Game", 19);
+			LoadScene ("Game", Notifications.LOADING_TO_GAME);
 			break;
 
 		case (int)NotificationEnum.UI_BACKTOLEVEL:
-			LoadScene ("UI", 50);
+			LoadScene ("UI", Notifications.LOADING_TO_BIG_MAP);
 			break;
 		case (int)NotificationEnum.UI_CLOSEVIPFORM:
 			ClosePopupUI(vipForm.trans);
@@ -409,7 +409,7 @@ public class GameUIMediator : Mediator {
 	/// Saves data and unregisters this mediator before the loading form starts, so no notifications
 	/// reach forms that are being torn down.
 	/// </summary>
-	private void LoadScene(string scenename, int loadformid = 7){
+	private void LoadScene(string scenename, int loadformid = Notifications.SHOW_MAIN_FORM){
 		ShowBlackMask ();
 		PlayerData.SavaData ();
 		Facade.Instance.RemoveMediator (MediatorName);

@@ -212,10 +212,9 @@ public class UIDailyRewardForm : BasePopupUI
             case "VipReward1":
                 if (!PlayerData.IsVip)
                 {
-                    // Non-VIP players are sent elsewhere through notification 15 instead of
-                    // getting coins.
+                    // Non-VIP players are sent to the VIP form instead of getting coins.
                     Hide();
-                    Facade.Instance.SendNotification(15);
+                    Facade.Instance.SendNotification(Notifications.SHOW_VIP_FORM);
                 }
                 else
                 {
@@ -244,7 +243,7 @@ public class UIDailyRewardForm : BasePopupUI
                 if (!PlayerData.IsVip)
                 {
                     Hide();
-                    Facade.Instance.SendNotification(15);
+                    Facade.Instance.SendNotification(Notifications.SHOW_VIP_FORM);
                 }
                 else
                 {

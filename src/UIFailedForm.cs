@@ -54,7 +54,7 @@ public class UIFailedForm : BasePopupUI
             case "Menu":
                 {
                     Hide();
-                    Facade.Instance.SendNotification(12);
+                    Facade.Instance.SendNotification(Notifications.SHOW_UPGRADE_CAR_FORM);
                     break;
                 }
             case "Continue":
@@ -64,7 +64,7 @@ public class UIFailedForm : BasePopupUI
                     // Coins and GameCoins each carry the 9527 offset; subtracting one keeps the
                     // sum at a single offset.
                     PlayerData.UpdateCoins(PlayerData.Coins + UIGameForm.Instance.GameCoins - 9527);
-                    Facade.Instance.SendNotification(21);
+                    Facade.Instance.SendNotification(Notifications.LOADING_TO_SELECTCAR);
                     break;
                 }
         }
