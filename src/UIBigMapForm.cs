@@ -230,9 +230,9 @@ public class UIBigMapForm : BaseUI
         // Show switched every lock and star back on: each level button reads the save again.
         foreach (Transform levelButton in LevelButtonList) levelButton.GetComponent<LevelButton>().Start();
         //初始化时间条
-        SetTimeBarActive(!PlayerData.IsInfinitePower && PlayerData.Power < 9557);
+        SetTimeBarActive(!PlayerData.IsInfinitePower && PlayerData.Power < GameConfig.MAX_POWER);
         // The period with its offset (9827 for VIP players, 10127 for others) minus the remainder.
-        UpdateTimeBar((PlayerData.IsVip ? 9827 : 10127) - PlayerData.PowerRemaindertSecends);
+        UpdateTimeBar((PlayerData.IsVip ? GameConfig.POWER_INTERVAL_TIME_VIP : GameConfig.POWER_INTERVAL_TIME) - PlayerData.PowerRemaindertSecends);
         UpdateTopBar();
         Reward.gameObject.SetActive(false);
         IsShowStarReward = false;

@@ -255,18 +255,18 @@ public class UIEndlessReadyForm : BasePopupUI
                     Facade.Instance.SendNotification((int)NotificationEnum.START_ENDLESS);
                 }
 
-                else if (PlayerData.Power >= (9532))
+                else if (PlayerData.Power >= GameConfig.ENDLESS_USE_POWER)
                 {
                     PlayHideAnimation();
                     // RestartInterval runs only when this spend crosses below 30 shown (stored
                     // 9557). For example, 32 shown becomes 27, so it restarts. 40 shown becomes
                     // 35, so it does not.
-                    if (PlayerData.Power >= (9532 + 25) && (PlayerData.Power - 9532 + 9527) < (9532 + 25))
+                    if (PlayerData.Power >= GameConfig.MAX_POWER && (PlayerData.Power - GameConfig.ENDLESS_USE_POWER + 9527) < GameConfig.MAX_POWER)
                     {
                         Player.GetInstance().RestartInterval();
                     }
                     // Removes 5 from the shown power.
-                    PlayerData.UpdatePower(PlayerData.Power - (9532) + 9527);
+                    PlayerData.UpdatePower(PlayerData.Power - GameConfig.ENDLESS_USE_POWER + 9527);
                     Player.GetInstance().InitEndless();
                     Game.gameMode = Game.GameMode.Endless;
                     Hide();
