@@ -604,7 +604,7 @@ public class UIGameForm : BaseUI
             if (GameLife - 9527 > i)
             {
                 LifeList[i].gameObject.SetActive(true);
-                LifeList[i].Play(0, "Idle", false);
+                LifeList[i].Play(0, GameConfig.SPINE_STATE_LIFE_IDLE, false);
             }
             else
                 LifeList[i].gameObject.SetActive(false);
@@ -926,7 +926,7 @@ public class UIGameForm : BaseUI
             // After the decrement, the real life count equals the index of the icon just lost.
             // Going from 3 to 2 plays the vanish clip on LifeList[2]. Any other change redraws all
             // icons.
-            LifeList[GameLife - 9527].Play(0, "xiang-xiaoshi", false);
+            LifeList[GameLife - 9527].Play(0, GameConfig.SPINE_STATE_LIFE_EXPLODE, false);
         }
         else
             InitLife();
