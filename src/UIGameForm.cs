@@ -157,13 +157,13 @@ public class UIGameForm : BaseUI
         {
             GameUICamera=GameObject.Find("GameUI/UICamera").GetComponent<Camera>();
 
-			Transform temp=null;
+			Transform lifeRoot=null;
             trans = this.transform;
             LifeList = new SpineControler[5];
-            temp = trans.Find("Life");
+            lifeRoot = trans.Find("Life");
             for (int i = 0; i < LifeList.Length; i++)
             {
-                LifeList[i] = temp.Find("Life" + (i + 1)).GetComponent<SpineControler>();
+                LifeList[i] = lifeRoot.Find("Life" + (i + 1)).GetComponent<SpineControler>();
 				LifeList[i].SpineAnimation.state.Complete += LifeAnimationEnd;
             }
 
@@ -256,32 +256,32 @@ public class UIGameForm : BaseUI
     }
     SpineControler CreateSpineAnimation()
     {
-        SpineControler ins = (SpineControler)Instantiate(SpineAnimationControler);
-		ins.SpineAnimation.Reset();
+        SpineControler clone = (SpineControler)Instantiate(SpineAnimationControler);
+		clone.SpineAnimation.Reset();
 		// The handler is removed before it is added, so the clone is subscribed exactly once.
-		ins.SpineAnimation.state.Complete -= SpineAnimationComplete;
-		ins.SpineAnimation.state.Complete += SpineAnimationComplete;
+		clone.SpineAnimation.state.Complete -= SpineAnimationComplete;
+		clone.SpineAnimation.state.Complete += SpineAnimationComplete;
 
-		ins.transform.parent=trans;
-		ins.transform.localScale=SpineAnimationControler.transform.localScale;
-        SpineList.Add(ins);
-        return ins;
+		clone.transform.parent=trans;
+		clone.transform.localScale=SpineAnimationControler.transform.localScale;
+        SpineList.Add(clone);
+        return clone;
     }
     void PlayReadyAnimation(int time)
     {
-        SpineControler temp= GetSpineAnimation();
-        temp.gameObject.SetActive(true);
-        temp.transform.localPosition = ReadySpinePos;
-        temp.GetComponent<SpineControler>().Play(0, GameConfig.SPINE_READY_GO[time], false);
+        SpineControler spine= GetSpineAnimation();
+        spine.gameObject.SetActive(true);
+        spine.transform.localPosition = ReadySpinePos;
+        spine.GetComponent<SpineControler>().Play(0, GameConfig.SPINE_READY_GO[time], false);
     }
 
     void PlaySprintAnimation()
     {
-        SpineControler temp=GetSpineAnimation();
-        temp.gameObject.SetActive(true);
-        temp.transform.localPosition = SprintSpinePos;
-		temp.SpineAnimation.skeleton.SetSlotsToSetupPose();
-        temp.GetComponent<SpineControler>().Play(0, GameConfig.SPINE_INVINCIBLE_SPRINT[Player.ChoseCarId], false);
+        SpineControler spine=GetSpineAnimation();
+        spine.gameObject.SetActive(true);
+        spine.transform.localPosition = SprintSpinePos;
+		spine.SpineAnimation.skeleton.SetSlotsToSetupPose();
+        spine.GetComponent<SpineControler>().Play(0, GameConfig.SPINE_INVINCIBLE_SPRINT[Player.ChoseCarId], false);
     }
 
     void PlayBrushPastAnimation(Vector3 postion)
@@ -291,17 +291,17 @@ public class UIGameForm : BaseUI
         if (IsSprint)
             return;
 
-        SpineControler temp = GetSpineAnimation();
-        temp.gameObject.SetActive(true);
-        temp.transform.localPosition = BrushPastSpinePos;
-		temp.SpineAnimation.skeleton.SetSlotsToSetupPose();
+        SpineControler spine = GetSpineAnimation();
+        spine.gameObject.SetActive(true);
+        spine.transform.localPosition = BrushPastSpinePos;
+		spine.SpineAnimation.skeleton.SetSlotsToSetupPose();
         // _BrushPast minus 9527 is the current brush-past streak, and the clip index is the streak
         // minus one. For example, a streak of 3 plays SPINE_BRUSH_PAST[2]; longer streaks fall
         // back to SPINE_BRUSH_PAST[4].
         if (_BrushPast - 9527 < GameConfig.SPINE_BRUSH_PAST.Length)
-            temp.GetComponent<SpineControler>().Play(0, GameConfig.SPINE_BRUSH_PAST[_BrushPast - 9527-1], false);
+            spine.GetComponent<SpineControler>().Play(0, GameConfig.SPINE_BRUSH_PAST[_BrushPast - 9527-1], false);
         else
-            temp.GetComponent<SpineControler>().Play(0, GameConfig.SPINE_BRUSH_PAST[4], false);
+            spine.GetComponent<SpineControler>().Play(0, GameConfig.SPINE_BRUSH_PAST[4], false);
 
     }
     /// <summary>
@@ -326,11 +326,11 @@ public class UIGameForm : BaseUI
 
     public void PlaySpine(GameConfig.GameSpineType type,Vector3 pos)
     {
-        SpineControler temp = GetSpineAnimation();
-        temp.gameObject.SetActive(true);
-        temp.transform.position = ConvertPosition(pos);
-        temp.SpineAnimation.skeleton.SetSlotsToSetupPose();
-        temp.GetComponent<SpineControler>().Play(0, GameConfig.SPINE_SPECIAL[(int)type], false);
+        SpineControler spine = GetSpineAnimation();
+        spine.gameObject.SetActive(true);
+        spine.transform.position = ConvertPosition(pos);
+        spine.SpineAnimation.skeleton.SetSlotsToSetupPose();
+        spine.GetComponent<SpineControler>().Play(0, GameConfig.SPINE_SPECIAL[(int)type], false);
     }
 	Vector3 ConvertPosition(Vector3 postion){
 		// A world position is projected to the screen and back into the UI camera's space. z is
@@ -448,38 +448,38 @@ public class UIGameForm : BaseUI
     {
         // Progress is normalised against the third mission's target and clamped to 0..1. A star
         // fires only on the call whose value first reaches its threshold.
-        float temp = Mathf.Clamp01(progress / LevelMissionManager.GetInstace().GetCurrentMission(2).Target);
+        float rate = Mathf.Clamp01(progress / LevelMissionManager.GetInstace().GetCurrentMission(2).Target);
         for (int j = 0; j < StarsActiveValue.Length; j++)
         {
-            if (LastTargetProgress < StarsActiveValue[j] && temp >= StarsActiveValue[j])
+            if (LastTargetProgress < StarsActiveValue[j] && rate >= StarsActiveValue[j])
             {
                 // A copy of the star flies in from a fixed point over 0.7s. The real star turns
                 // white on arrival and the copy is destroyed.
                 UISprite Star = Instantiate(Stars[j]) as UISprite;
                 Star.color = Color.white;
 
-                Transform Endpos = Star.transform;
-                Endpos.parent = TargetBar.transform;
-                Endpos.localScale =Stars[j].transform.localScale;
-                Endpos.localPosition = new Vector3(307, -206, 0);
+                Transform starTrans = Star.transform;
+                starTrans.parent = TargetBar.transform;
+                starTrans.localScale =Stars[j].transform.localScale;
+                starTrans.localPosition = new Vector3(307, -206, 0);
 
                 // The loop index is copied here so the completion handler sees this star's index,
                 // not the final value of j.
-                int _j = j;
-                GoKitLite.instance.localPositionTo(Endpos, 0.7f, Stars[j].transform.localPosition, 0, GoKitLiteEasing.Linear.EaseNone).setCompletionHandler((a) => {
-                    Stars[_j].color = Color.white;
+                int starIndex = j;
+                GoKitLite.instance.localPositionTo(starTrans, 0.7f, Stars[j].transform.localPosition, 0, GoKitLiteEasing.Linear.EaseNone).setCompletionHandler((a) => {
+                    Stars[starIndex].color = Color.white;
                     if (Star != null)
                     {
                         Destroy(Star.gameObject);
-                        TipsManager.AddTip(LevelMissionManager.GetInstace().GetCurrentMission(_j).Describe + "已达成");
+                        TipsManager.AddTip(LevelMissionManager.GetInstace().GetCurrentMission(starIndex).Describe + "已达成");
                     }
                 });
             }
         }
         // This is stored after the loop so the next call only reacts to thresholds crossed since
         // this one.
-        LastTargetProgress = temp;
-        return temp;
+        LastTargetProgress = rate;
+        return rate;
     }
 	public void UpdateMission(){
 		switch(PassLevelMission.Type){
@@ -625,13 +625,13 @@ public class UIGameForm : BaseUI
                 IsCount = false;
                 if (Game.gameMode == Game.GameMode.Normal && PassLevelMission.Type == LevelMission.MissionType.CatchEnemy)
 				{
-					Action jt = ()=>{
+					Action showNpcCarDistance = ()=>{
 							NpcCarDistanceTrans.gameObject.SetActive(true);
 						};
 						
 					// The distance marker for a catch-the-enemy mission appears 2 seconds after
 					// the countdown ends.
-					StartCoroutine(jt.DelayToDo(2));
+					StartCoroutine(showNpcCarDistance.DelayToDo(2));
 				}
             }
             else
@@ -686,7 +686,7 @@ public class UIGameForm : BaseUI
         }
     }
 
-    void jt()
+    void ShowNpcCarDistance()
     {
         NpcCarDistanceTrans.gameObject.SetActive(true);
     }
