@@ -202,12 +202,12 @@ public class TipsManager : MonoBehaviour {
     }
     private Transform CreateNewCoin()
     {
-        Transform TipLabel = Instantiate(CoinsList[0], CoinsList[0].transform.position, CoinsList[0].transform.rotation) as Transform;
-        CoinsList.Add(TipLabel);
-        TipLabel.gameObject.SetActive(true);
-        TipLabel.parent = transform;
-        TipLabel.localScale = Vector3.one;
-        return TipLabel;
+        Transform newCoin = Instantiate(CoinsList[0], CoinsList[0].transform.position, CoinsList[0].transform.rotation) as Transform;
+        CoinsList.Add(newCoin);
+        newCoin.gameObject.SetActive(true);
+        newCoin.parent = transform;
+        newCoin.localScale = Vector3.one;
+        return newCoin;
     }
     /// <summary>
     /// 飞落金币

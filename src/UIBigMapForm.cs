@@ -405,27 +405,27 @@ public class UIBigMapForm : BaseUI
             Gift.gameObject.SetActive(true);
             return;
         }
-        List<int> list = new List<int>();
+        List<int> offers = new List<int>();
         if (!PlayerData.IsVip)
         {
-            list.Add((int)SCommand.ShowVipForm);
+            offers.Add((int)SCommand.ShowVipForm);
         }
         if (PlayerData.IsCarLocked(7) || PlayerData.IsRoleLocked(4))
         {
-            list.Add((int)SCommand.ShowJiaoLongEssay);
+            offers.Add((int)SCommand.ShowJiaoLongEssay);
         }
         if (!PlayerData.IsBuyNewGuyGift)
         {
-            list.Add((int)SCommand.ShowNewGuyGiftForm);
+            offers.Add((int)SCommand.ShowNewGuyGiftForm);
         }
-        if (list.Count < 1)
+        if (offers.Count < 1)
         {
             trans.Find("GiftReward").gameObject.SetActive(false);
             return;
         }
         // Picks one of the offers that still apply, at random. When none apply, the gift entry is
         // hidden instead.
-        Facade.Instance.SendNotification(list[Random.Range(0, list.Count)]);
+        Facade.Instance.SendNotification(offers[Random.Range(0, offers.Count)]);
     }
 
 	/// <summary>
@@ -576,11 +576,11 @@ public class UIBigMapForm : BaseUI
 
         if (Dragged)
         {
-            float len = Input.mousePosition.y;
+            float touchY = Input.mousePosition.y;
             // The offset is measured from the previous frame, not from the first touch, so
             // DragOffset holds the last frame's movement for the glide after release.
-            DragOffset = (LastTouch - len);
-            LastTouch = len;
+            DragOffset = (LastTouch - touchY);
+            LastTouch = touchY;
             DragOffset *= TouchToPos;
             MLocation += DragOffset;
             SetPosition(MLocation);

@@ -98,31 +98,31 @@ public class UIDailyMissionForm : BasePopupUI {
 		// added to every threshold it is compared with. The bar fills at 100 points, e.g. stored
 		// 9587 gives 60 points and a value of 0.6.
 		ProgressBar.value = (PlayerData.CurrentActivess - 9527) / 100f;
-		int temp = 0;
+		int reachedCount = 0;
 		
-		// temp ends as one past the highest threshold reached, and boxes at index below temp are
-		// lit. Since the check runs before the color is set, box i is lit exactly when its own
+		// reachedCount ends as one past the highest threshold reached, and boxes at index below
+		// reachedCount are lit. Since the check runs before the color is set, box i is lit exactly when its own
 		// threshold is met, assuming thresholds ascend.
 		for(int i = 0; i < BoxArr.Length; ++i) {
 			if(PlayerData.CurrentActivess >= DailyMissionManager.Instance.
 				ActivenessPoint[i] + 9527) {
-				temp = i + 1;
+				reachedCount = i + 1;
 			}
-			BoxArr[i].color = (temp > i) ? Color.white : Color.black;
+			BoxArr[i].color = (reachedCount > i) ? Color.white : Color.black;
 			ActivenessPointNumArr[i].text = DailyMissionManager.Instance.
 				ActivenessPoint[i].ToString();
 		}
 		
 		NowActivitNum.text = (PlayerData.CurrentActivess - 9527).ToString();
 		// The "points needed" label is hidden once activeness reaches the last threshold. Below it
-		// ActivenessPoint[temp] is read, and temp stays below the array length.
+		// ActivenessPoint[reachedCount] is read, and reachedCount stays below the array length.
 		if(PlayerData.CurrentActivess >= DailyMissionManager.Instance.
 			ActivenessPoint[DailyMissionManager.Instance.ActivenessPoint.Length - 1] + 9527) {
 			NeedAcitivitNum.gameObject.SetActive(false);
 		}else {
 			NeedAcitivitNum.gameObject.SetActive(true);
 			NeedAcitivitNum.text = 
-				(DailyMissionManager.Instance.ActivenessPoint[temp] - PlayerData.CurrentActivess + 9527).ToString();
+				(DailyMissionManager.Instance.ActivenessPoint[reachedCount] - PlayerData.CurrentActivess + 9527).ToString();
 		}
 		#endregion
 		

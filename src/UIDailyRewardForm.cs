@@ -302,11 +302,11 @@ public class UIDailyRewardForm : BasePopupUI
         long millisecs = Int64.Parse(timeStr);
         // Integer division of epoch milliseconds by 86,400,000 gives the whole UTC day number; for
         // example, 172,800,000 ms gives day 2.
-        long midnightTimeMillisecs = (long)(millisecs / 86400000);
+        long serverDay = (long)(millisecs / 86400000);
 
         // Granting goes ahead only when the server day is later than the last server-recorded sign
         // day. Otherwise the message at index 2 is shown.
-        if (midnightTimeMillisecs > (PlayerData.HLServer_LastSignDay - 9527))
+        if (serverDay > (PlayerData.HLServer_LastSignDay - 9527))
         {
             Connecting.gameObject.SetActive(false);
 
@@ -317,7 +317,7 @@ public class UIDailyRewardForm : BasePopupUI
                 // shrink-completion callback.
                 GetReward();
 
-                PlayerData.UpdateHLServerLastSignDay((int)midnightTimeMillisecs + 9527);
+                PlayerData.UpdateHLServerLastSignDay((int)serverDay + 9527);
             });
         }
         else

@@ -96,9 +96,9 @@ public class UIEndlessCompleteForm : BasePopupUI
             for (var i = 0; i < ShowGift.Length; i++)
             {
                 // Builds paths such as "VIP/VIPGift1/Show" and "VIP/VIPGift1/VIPGift1".
-                var vipGiftNum = "/VIPGift" + (i + 1);
-                ShowGift[i] = trans.Find("VIP" + vipGiftNum + "/Show");
-                VIPGift[i] = trans.Find("VIP" + vipGiftNum + vipGiftNum);
+                var vipGiftPath = "/VIPGift" + (i + 1);
+                ShowGift[i] = trans.Find("VIP" + vipGiftPath + "/Show");
+                VIPGift[i] = trans.Find("VIP" + vipGiftPath + vipGiftPath);
             }
             BrushPast = trans.Find("BrushPast/Animation/Num").GetComponent<UILabel>();
 

@@ -302,12 +302,12 @@ public class UIEndlessReadyForm : BasePopupUI
     int GetRandomAddition()
     {
         // The float Range overload includes both ends, so 1.0 can be drawn.
-        float testNum = UnityEngine.Random.Range(0.0f, 1.0f);
+        float roll = UnityEngine.Random.Range(0.0f, 1.0f);
 
         int i;
         for (i = 0; i < GameConfig.RANDOM_ADDTION_RATE.Length; i++)
         {
-            if (testNum < GameConfig.RANDOM_ADDTION_RATE[i])
+            if (roll < GameConfig.RANDOM_ADDTION_RATE[i])
             {
                 break;
             }
