@@ -137,10 +137,9 @@ public class UIDailyRewardForm : BasePopupUI
 
         trans.Find("Sign").gameObject.SetActive(CanGetReward);
 
-        string TOTAL_SIGN = TOTAL_SIGN_STR;
         if (CanGetReward)
         {
-            SignProgressLab.text = TOTAL_SIGN.Insert(2, (Progress + 1).ToString());
+            SignProgressLab.text = TOTAL_SIGN_STR.Insert(2, (Progress + 1).ToString());
 
             // Progress is in 0..29 here, because the wrap to 30 only happens when CanGetReward is
             // false.
@@ -153,7 +152,7 @@ public class UIDailyRewardForm : BasePopupUI
         }
         else
         {
-            SignProgressLab.text = TOTAL_SIGN.Insert(2, Progress.ToString());
+            SignProgressLab.text = TOTAL_SIGN_STR.Insert(2, Progress.ToString());
 
             // The marker points at the last signed day. Adding totaldays keeps the index
             // non-negative: Progress 0 gives (0 - 1 + 30) % 30 = 29.
@@ -218,8 +217,7 @@ public class UIDailyRewardForm : BasePopupUI
                 }
                 else
                 {
-                    DateTime today = DateTime.Today;
-                    TimeSpan now = new TimeSpan(today.Ticks);
+                    TimeSpan now = new TimeSpan(DateTime.Today.Ticks);
 
                     if (now.TotalDays + 9527 > PlayerData.LastVipRewardDay[0])
                     {
@@ -302,7 +300,7 @@ public class UIDailyRewardForm : BasePopupUI
         long millisecs = Int64.Parse(timeStr);
         // Integer division of epoch milliseconds by 86,400,000 gives the whole UTC day number; for
         // example, 172,800,000 ms gives day 2.
-        long serverDay = (long)(millisecs / 86400000);
+        long serverDay = millisecs / 86400000;
 
         // Granting goes ahead only when the server day is later than the last server-recorded sign
         // day. Otherwise the message at index 2 is shown.

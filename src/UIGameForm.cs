@@ -787,9 +787,9 @@ public class UIGameForm : BaseUI
 		if(gas>0){
 			// Gains animate the bar over 0.2s, while losses set it directly. Fill is
 			// (GasProgress-9527)/(MaxGasProgress-9527).
-			tweenId=GoKitLite.instance.propertyTween(new FloatTweenPropertyLite(GasProgressBar, "fillAmount", (float)(GasProgress-9527)/(MaxGasProgress-9527)), 0.2f, 0, GoKitLiteEasing.Linear.EaseNone).getId();
+			tweenId=GoKitLite.instance.propertyTween(new FloatTweenPropertyLite(GasProgressBar, "fillAmount", (GasProgress-9527)/(MaxGasProgress-9527)), 0.2f, 0, GoKitLiteEasing.Linear.EaseNone).getId();
 		}else{
-			GasProgressBar.fillAmount=(float)(GasProgress-9527)/(MaxGasProgress-9527);
+			GasProgressBar.fillAmount=(GasProgress-9527)/(MaxGasProgress-9527);
 		}
 	}
 
