@@ -46,7 +46,7 @@ public class UILoadingForm : BasePopupUI
     /// Scene loaded once the simulated progress bar fills.
     /// </summary>
     public static string LoadSceneName = "UI";
-    public static int LoadFormId = 7;
+    public static int LoadFormId = Notifications.SHOW_MAIN_FORM;
     /// <summary>
     /// One line is picked at random each time loading starts.
     /// </summary>

@@ -238,7 +238,7 @@ public class UIReviveForm: BasePopupUI
                     case RecommendManager.RecommendType.UpgradeCar:
                     case RecommendManager.RecommendType.None:
                         Hide();
-                        Facade.Instance.SendNotification(12);
+                        Facade.Instance.SendNotification(Notifications.SHOW_UPGRADE_CAR_FORM);
                         break;
                     case RecommendManager.RecommendType.AstronautAndUFO:
                         // Billing starts only where it is supported. The result comes back through
@@ -348,7 +348,7 @@ public class UIReviveForm: BasePopupUI
                         // doesn't run, so neither Revive nor ShowFailed is called and the model
                         // cleanup there is skipped.
                         Hide();
-                        Facade.Instance.SendNotification(32);
+                        Facade.Instance.SendNotification(Notifications.SHOW_BUY_COINS_FORM);
                     }
                 }
                 break;
@@ -363,7 +363,7 @@ public class UIReviveForm: BasePopupUI
     {
         if (UIGameForm.Instance.ItemBoxAmount > 9527)
         {
-            Facade.Instance.SendNotification(35);
+            Facade.Instance.SendNotification(Notifications.SHOW_STAR_REWARD_FORM);
             return;
         }
         if (Game.gameMode == GameMode.RUSH)

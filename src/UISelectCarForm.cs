@@ -477,8 +477,8 @@ public class UISelectCarForm : BasePopupUI {
 			case "Back":
 				if (CurrentSelectMode == SelectMode.None) {
 					// FormId picks the notification sent once the hide animation ends. Back from
-					// the overview uses 7, and GoToMap uses 3.
-					FormId = 7;
+					// the overview opens the main form, and GoToMap the big map.
+					FormId = Notifications.SHOW_MAIN_FORM;
 					PlayHideAnimation();
 				} else {
 					switch(CurrentSelectMode)
@@ -742,7 +742,7 @@ public class UISelectCarForm : BasePopupUI {
 	public void GoToMap() {
 		// Cleared first so later unlock callbacks do not send the player to the map a second time.
 		PrepareToMap = false;
-		FormId = 3;
+		FormId = Notifications.SHOW_BIGMAP_FORM;
 		PlayHideAnimation();
 	}
 

@@ -204,17 +204,17 @@ public class UIStarRewardForm : BasePopupUI
         // whether mission 0 is complete.
         if (Game.gameMode == Game.GameMode.Endless)
         {
-            Facade.Instance.SendNotification(26);
+            Facade.Instance.SendNotification(Notifications.SHOW_ENDLESS_COMPELTE_FORM);
         }
         else
         {
             if (LevelMissionManager.GetInstace().IsCurrentMissionComplete(0))
             {
-                Facade.Instance.SendNotification(14);
+                Facade.Instance.SendNotification(Notifications.SHOW_VICTORY_FORM);
             }
             else
             {
-                Facade.Instance.SendNotification(22);
+                Facade.Instance.SendNotification(Notifications.SHOW_FAILED_FORM);
             }
         }
     }

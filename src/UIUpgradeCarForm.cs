@@ -317,7 +317,7 @@ public class UIUpgradeCarForm : BasePopupUI
         else
         {
             Hide();
-            Facade.Instance.SendNotification(32);
+            Facade.Instance.SendNotification(Notifications.SHOW_BUY_COINS_FORM);
         }
         // Saved on both branches, including the failed purchase.
         PlayerData.SavaData();
@@ -363,11 +363,11 @@ public class UIUpgradeCarForm : BasePopupUI
     }
 
     /// <summary>
-    /// Closing animation end hides the form and sends notification 101.
+    /// Closing animation end hides the form and sends CLOSE_UPGRADE_CAR_FORM.
     /// </summary>
     public override void HideAnimationeEnd()
     {
         Hide();
-        Facade.Instance.SendNotification(101);
+        Facade.Instance.SendNotification(Notifications.CLOSE_UPGRADE_CAR_FORM);
     }
 }

@@ -106,7 +106,7 @@ public class UIVictoryForm : BasePopupUI
         {
             case "Menu":
                 Hide();
-                Facade.Instance.SendNotification(12);
+                Facade.Instance.SendNotification(Notifications.SHOW_UPGRADE_CAR_FORM);
                 break;
             case "Continue":
                 Hide();
@@ -114,7 +114,7 @@ public class UIVictoryForm : BasePopupUI
                 // In-race coins also carry the 9527 offset, which is taken off before they are
                 // added.
                 PlayerData.UpdateCoins(PlayerData.Coins + UIGameForm.Instance.GameCoins-9527);
-                Facade.Instance.SendNotification(21);
+                Facade.Instance.SendNotification(Notifications.LOADING_TO_SELECTCAR);
 				break;
             case "GetVip":
                 if (PlayerData.IsVip)
@@ -122,14 +122,14 @@ public class UIVictoryForm : BasePopupUI
                 else
                 {
                     Hide();
-                    Facade.Instance.SendNotification(15);
+                    Facade.Instance.SendNotification(Notifications.SHOW_VIP_FORM);
                 }
                 break;
             case "StartEndless":
                 Hide();
                 GameUIMediator.ClosePopupUI(trans);
                 PlayerData.UpdateCoins(PlayerData.Coins + UIGameForm.Instance.GameCoins-9527);
-                Facade.Instance.SendNotification(50);
+                Facade.Instance.SendNotification(Notifications.LOADING_TO_BIG_MAP);
 				break;
         }
     }
@@ -137,7 +137,7 @@ public class UIVictoryForm : BasePopupUI
     void StartGame()
 	{
         IsShowed = false;
-        Facade.Instance.SendNotification(19);
+        Facade.Instance.SendNotification(Notifications.LOADING_TO_GAME);
 	}
 
     /// <summary>

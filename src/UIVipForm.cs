@@ -115,7 +115,7 @@ public class UIVipForm : BasePopupUI
                 Hide();
                 // Still on the menu with a map move pending: the popup closes and the game moves
                 // to the map.
-                Facade.Instance.SendNotification(100);
+                Facade.Instance.SendNotification(Notifications.CLOSE_VIP_FORM);
                 UISelectCarForm.Instance.GoToMap();
             }
             if (UISelectCarForm.Instance.enabled)
