@@ -116,7 +116,7 @@ public class UIGiftForm : BasePopupUI {
             MainUIMediator.ClosePopupUI(trans);
         else if (NextForm != -1)
         {
-            ((INotifier)Facade.Instance).SendNotification(NextForm);
+            Facade.Instance.SendNotification(NextForm);
             NextForm = -1;
         }
     }

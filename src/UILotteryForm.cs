@@ -386,7 +386,7 @@ public class UILotteryForm : BasePopupUI
                 {
                     CloseResult();
                 }
-                ((NorvaDex.Interfaces.INotifier)NorvaDex.Patterns.Facade.Instance).SendNotification((int)STR.TipCoinsNoEnough);
+                NorvaDex.Patterns.Facade.Instance.SendNotification((int)STR.TipCoinsNoEnough);
             }
         }
     }
