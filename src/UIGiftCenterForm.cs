@@ -207,8 +207,7 @@ public class UIGiftCenterForm : BasePopupUI
             // destroyed.
             for (var i = 1; i < RewardList.Count; i++) //0保留，因为它是模板
             {
-                var t = RewardList[i];
-                Destroy(t.gameObject);
+                Destroy(RewardList[i].gameObject);
             }
             RewardList.Clear();
         }
@@ -243,8 +242,7 @@ public class UIGiftCenterForm : BasePopupUI
         RewardList[rewardid].Find("bg/Icon/EndlssScoreAddition")
             .gameObject.SetActive(MailRewardList[rewardid].type == TipsManager.TipType.TipEndlessScoreAddition);
         RewardList[rewardid].Find("bg/Info").GetComponent<UILabel>().text = MailRewardList[rewardid].desc;
-        var btn = RewardList[rewardid].Find("bg/GetBtn").gameObject;
-        btn.gameObject.SetActive(true);
+        RewardList[rewardid].Find("bg/GetBtn").gameObject.SetActive(true);
     }
 
     /// <summary>

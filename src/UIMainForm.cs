@@ -111,8 +111,7 @@ public class UIMainForm : BaseUI
         {
             return;
         }
-        var cName = (obj).name;
-        switch (cName)
+        switch (obj.name)
         {
             case "Start":
                 PlayHideAnimation();

@@ -43,11 +43,9 @@ public class UIReadyForm : BasePopupUI
         trans.Find("TargetDescribe").GetComponent<UILabel>().text =
             LevelMissionManager.GetInstace().GetCurrentMission(0).Describe;
         var iscompleted = false;//三个任务有没有完成
-        var v = 0;
         for (var i = 1; i <= 3; i++) //上面的表示
         {
             iscompleted = PlayerData.IsMissionComplete(Player.ChoseLevelId, i - 1);
-            v = iscompleted ? v : v++;
             trans.Find("TargetInfo/Target" + i + "/Animation/Reward/CoinsNum")
                 .GetComponent<UILabel>()
                 .text = LevelMissionManager.GetInstace().GetCurrentMission(i - 1).Reward.ToString();
