@@ -556,7 +556,6 @@ public class UILotteryForm : BasePopupUI
     /// </summary>
     private void ShowResult(LotteryResultType type, int rewardValue, int PosId)
     {
-        System.Action action = null;
         //宠物
         if (type == LotteryResultType.Pet)
         {
@@ -569,34 +568,30 @@ public class UILotteryForm : BasePopupUI
             resultTrans.localEulerAngles = resultTrans.localPosition = Vector3.zero;
             resultTrans.localScale = Vector3.one;
             resultTrans.gameObject.SetActive(false);
-            if (action == null)
+            StartCoroutine(DelayTime.DelayToDo(() =>
             {
-                action = () =>
+                resultTrans.gameObject.SetActive(true);
+                if (PosId == 10)
                 {
-                    resultTrans.gameObject.SetActive(true);
-                    if (PosId == 10)
+                    PetInfo.gameObject.SetActive(true);
+                    Result_PetName.text = PetsData.Instance.AllPetsData[rewardValue].Name;
+                    Result_PetSkill.text = PetsData.Instance.AllPetsData[rewardValue].PSDescribe.Replace("$$", PetsData.Instance.AllPetsData[rewardValue].PSLevelValue[PlayerData.PetsData[rewardValue] > 9527 ? PlayerData.PetsData[rewardValue] - 9527 : 0].ToString());
+                    for (int i = 0; i < Result_PetStar.Length; i++)
                     {
-                        PetInfo.gameObject.SetActive(true);
-                        Result_PetName.text = PetsData.Instance.AllPetsData[rewardValue].Name;
-                        Result_PetSkill.text = PetsData.Instance.AllPetsData[rewardValue].PSDescribe.Replace("$$", PetsData.Instance.AllPetsData[rewardValue].PSLevelValue[PlayerData.PetsData[rewardValue] > 9527 ? PlayerData.PetsData[rewardValue] - 9527 : 0].ToString());
-                        for (int i = 0; i < Result_PetStar.Length; i++)
-                        {
-                            Result_PetStar[i].gameObject.SetActive(i < PetsData.Instance.AllPetsData[rewardValue].Star);
-                            Result_PetStar[i].GetComponent<AnimatorControler>().Show();
-                        }
-                        for (int i = 0; i < ResultAnimConArr.Length; i++)
-                        {
-                            ResultAnimConArr[i].Show();
-                        }
+                        Result_PetStar[i].gameObject.SetActive(i < PetsData.Instance.AllPetsData[rewardValue].Star);
+                        Result_PetStar[i].GetComponent<AnimatorControler>().Show();
+                    }
+                    for (int i = 0; i < ResultAnimConArr.Length; i++)
+                    {
+                        ResultAnimConArr[i].Show();
+                    }
 
-                    }
-                    else
-                    {
-                        PetInfo.gameObject.SetActive(false);
-                    }
-                };
-            }
-            StartCoroutine(DelayTime.DelayToDo(action, 0.8f));
+                }
+                else
+                {
+                    PetInfo.gameObject.SetActive(false);
+                }
+            }, 0.8f));
             // Pets return here and skip the item-info block below.
             return;
         }
@@ -627,21 +622,15 @@ public class UILotteryForm : BasePopupUI
     /// </summary>
     private void GetRusult(LotteryResultType type, int rewardValue, int PosId, float delay = 1f)
     {
-        System.Action action = null;
-        System.Action action2 = null;
         switch (type)
         {
             case LotteryResultType.Coins:
                 PlayerData.UpdateCoins(PlayerData.Coins + rewardValue);
                 TipsManager.AddTip(TipsManager.TipType.TipCoins, rewardValue);
-                if (action == null)
+                StartCoroutine(DelayTime.DelayToDo(() =>
                 {
-                    action = () =>
-                    {
-                        TipsManager.FlappyCoins(ResultPosArr[PosId].localPosition, UISelectCarForm.Instance.CoinsPos, 10);
-                    };
-                }
-                StartCoroutine(DelayTime.DelayToDo(action, 0.6f));
+                    TipsManager.FlappyCoins(ResultPosArr[PosId].localPosition, UISelectCarForm.Instance.CoinsPos, 10);
+                }, 0.6f));
                 MainUIMediator.UpdateTopBar();
                 break;
             case LotteryResultType.EndlessStartSprints:
@@ -679,14 +668,10 @@ public class UILotteryForm : BasePopupUI
                 else if (PetsData.Instance.IsPetLevelMax(rewardValue))
                 {
                     PlayerData.UpdateCoins(PlayerData.Coins + 5000);
-                    if (action2 == null)
+                    StartCoroutine(DelayTime.DelayToDo(() =>
                     {
-                        action2 = () =>
-                        {
-                            TipsManager.FlappyCoins(ResultPosArr[PosId].localPosition, UISelectCarForm.Instance.CoinsPos, 10);
-                        };
-                    }
-                    StartCoroutine(DelayTime.DelayToDo(action2, 0.6f));
+                        TipsManager.FlappyCoins(ResultPosArr[PosId].localPosition, UISelectCarForm.Instance.CoinsPos, 10);
+                    }, 0.6f));
                     TipsManager.AddTip(PetsData.Instance.AllPetsData[rewardValue].Name + "已满级,返还5000金币");
                     MainUIMediator.UpdateTopBar();
                 }
