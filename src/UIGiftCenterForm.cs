@@ -147,19 +147,19 @@ public class UIGiftCenterForm : BasePopupUI
         }
         // MailRewardJson must parse to a JSON array whose items carry "id", "count" and "desc"; a
         // missing key or a wrong type throws here.
-        var _main = JsonMapper.ToObject<JsonData>(PlayerData.MailRewardJson);
-        MailRewardList = new MailReward[_main.Count];
-        MailRewardJsonArr = new string[_main.Count];
-        for (var i = 0; i < _main.Count; i++)
+        var rewardsJson = JsonMapper.ToObject<JsonData>(PlayerData.MailRewardJson);
+        MailRewardList = new MailReward[rewardsJson.Count];
+        MailRewardJsonArr = new string[rewardsJson.Count];
+        for (var i = 0; i < rewardsJson.Count; i++)
         {
             // Each item's own JSON text is kept so that exactly this entry can be passed to
             // RemoveMailReward when it is claimed.
-            MailRewardJsonArr[i] = _main[i].ToJson();
+            MailRewardJsonArr[i] = rewardsJson[i].ToJson();
             // MailReward is a struct, so writing through the array index sets the element in
             // place.
-            MailRewardList[i].type = (TipsManager.TipType) (int) _main[i]["id"];
-            MailRewardList[i].count = (int) _main[i]["count"];
-            MailRewardList[i].desc = (string) _main[i]["desc"];
+            MailRewardList[i].type = (TipsManager.TipType) (int) rewardsJson[i]["id"];
+            MailRewardList[i].count = (int) rewardsJson[i]["count"];
+            MailRewardList[i].desc = (string) rewardsJson[i]["desc"];
         }
     }
 

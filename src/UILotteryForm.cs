@@ -434,9 +434,9 @@ public class UILotteryForm : BasePopupUI
         // A table is picked by weight first, then the rewards are picked within that table.
         int tableIndex = GetTable();
         int[] Rusults = new int[10];
-        List<int> aaWeight = new List<int>();
-        List<int> aaValue = new List<int>();
-        List<int> sumValue = new List<int>();
+        List<int> candidates = new List<int>();
+        List<int> candidateWeights = new List<int>();
+        List<int> weightSums = new List<int>();
 
         for (int i = 0; i < ldm.Tables[tableIndex].RewardType.Length; i++)
         {
@@ -450,8 +450,8 @@ public class UILotteryForm : BasePopupUI
             }
             else
             {
-                aaWeight.Add(i);
-                aaValue.Add(ldm.Tables[tableIndex].RewardRate[i]);
+                candidates.Add(i);
+                candidateWeights.Add(ldm.Tables[tableIndex].RewardRate[i]);
             }
         }
 
@@ -459,30 +459,30 @@ public class UILotteryForm : BasePopupUI
         // ten-draw. The table needs at least nine entries that are not 3-star pets. For example,
         // weights 10, 30, 60 give sums 10, 40, 100; a roll of 25 picks the second entry, which is
         // then removed before the next roll.
-        int value = 0;
+        int roll = 0;
         int index = 0;
         for (int i = 1; i < Rusults.Length; i++)
         {
-            sumValue.Clear();
-            sumValue.Add(aaValue[0]);
-            for (int j = 1; j < aaValue.Count; j++)
+            weightSums.Clear();
+            weightSums.Add(candidateWeights[0]);
+            for (int j = 1; j < candidateWeights.Count; j++)
             {
-                sumValue.Add(sumValue[j - 1] + aaValue[j]);
+                weightSums.Add(weightSums[j - 1] + candidateWeights[j]);
             }
             // Random.Range with integer bounds excludes the upper bound, so the roll is always
             // below the last sum and the search always stops inside the list.
-            value = UnityEngine.Random.Range(0, sumValue[sumValue.Count - 1]);
+            roll = UnityEngine.Random.Range(0, weightSums[weightSums.Count - 1]);
             
-            for (index = 0; index < sumValue.Count; index++)
+            for (index = 0; index < weightSums.Count; index++)
             {
-                if (value < sumValue[index])
+                if (roll < weightSums[index])
                 {
                     break;
                 }
             }
-            Rusults[i] = aaWeight[index];
-            aaWeight.RemoveAt(index);
-            aaValue.RemoveAt(index);
+            Rusults[i] = candidates[index];
+            candidates.RemoveAt(index);
+            candidateWeights.RemoveAt(index);
         }
 
         for (int i = 0; i < Rusults.Length; i++)

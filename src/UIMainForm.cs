@@ -269,9 +269,9 @@ public class UIMainForm : BaseUI
             aControler.Show();
         }
         // The notice is split on carriage returns and each piece is added as its own line.
-        var str1 = str.Split('\r');
-        for(int i = 0;i<str1.Length;i++){
-            TextList.Add(str1[i]);
+        var lines = str.Split('\r');
+        for(int i = 0;i<lines.Length;i++){
+            TextList.Add(lines[i]);
         }
         // Scrolls the list back to the top so a new notice is read from its first line.
         TextList.scrollValue = 0;

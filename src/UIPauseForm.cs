@@ -47,14 +47,14 @@ public class UIPauseForm : BasePopupUI
         // Mission 0's description is used as the level's headline goal.
         TargetText.text = "本关目标:" + LevelMissionManager.GetInstace().GetCurrentMission(0).Describe;
         var iscompleted = false;
-        var v = 0;
+        var completedCount = 0;
         // Missions are checked by 0-based index 0 to 2, while the Star1 to Star3 node names are
         // 1-based.
         for (var i = 1; i <= 3; i++)
         {
             iscompleted = LevelMissionManager.GetInstace().IsCurrentMissionComplete(i - 1);
-            // v counts completed missions from 0 to 3, the valid index range of TargetStarVaule.
-            v += iscompleted ? 1 : 0;
+            // completedCount runs from 0 to 3, the valid index range of TargetStarVaule.
+            completedCount += iscompleted ? 1 : 0;
             trans.Find("Star" + i + "/Animation/TargetNum").GetComponent<UILabel>().text =
                 LevelMissionManager.GetInstace().GetCurrentMission(i - 1).ClipDescribe;
             trans.Find("Star" + i + "/Animation").GetComponent<UISprite>().color = iscompleted
@@ -62,7 +62,7 @@ public class UIPauseForm : BasePopupUI
                 : Color.black;
         }
         // For example, 2 completed missions give TargetStarVaule[2] = 0.5 on the slider.
-        trans.Find("Progress").GetComponent<UISlider>().value = UIReadyForm.TargetStarVaule[v];
+        trans.Find("Progress").GetComponent<UISlider>().value = UIReadyForm.TargetStarVaule[completedCount];
     }
 
     public override void Hide()

@@ -134,12 +134,12 @@ public class UIRankForm : BasePopupUI
 
         // Each entry is expected to have int "r", string "n" and int "s". Rows beyond the array
         // are filled with zero-score placeholders.
-        List<JsonData> array = JsonMapper.ToObject<List<JsonData>>(json);
+        List<JsonData> ranks = JsonMapper.ToObject<List<JsonData>>(json);
         for (int i = 0; i < RankInfo.GetLength(0); i++)
         {
-            if (i < array.Count)
+            if (i < ranks.Count)
             {
-                JsonData subJson = array[i];
+                JsonData subJson = ranks[i];
                 RankInfo[i, 0] = ((int)subJson["r"]).ToString();
                 RankInfo[i, 1] = (string)subJson["n"];
                 RankInfo[i, 2] = ((int)subJson["s"]).ToString();

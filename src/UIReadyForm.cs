@@ -58,8 +58,8 @@ public class UIReadyForm : BasePopupUI
                 : Color.black;
         }
         // GetLevelStars indexes TargetStarVaule, so it must return a value from 0 to 3.
-        var vvv = PlayerData.GetLevelStars(Player.ChoseLevelId);
-        trans.Find("Target/Animation").GetComponent<UISlider>().value = TargetStarVaule[vvv];
+        var stars = PlayerData.GetLevelStars(Player.ChoseLevelId);
+        trans.Find("Target/Animation").GetComponent<UISlider>().value = TargetStarVaule[stars];
         if (LevelMissionManager.GetInstace().IsBossLevelList[Player.ChoseLevelId])
         {
             Key.gameObject.SetActive(true);

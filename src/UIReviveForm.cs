@@ -121,10 +121,10 @@ public class UIReviveForm: BasePopupUI
         
         // The VIP revive button also shows while guide step 52 is pending, because that guide
         // makes the next Continue a free revive instead of a coin one.
-        bool gem = IsVipRevive || GuideManager.Instance.CheckGuide(52);
+        bool showVipRevive = IsVipRevive || GuideManager.Instance.CheckGuide(52);
 
-        VipRevive.gameObject.SetActive(gem);
-        CoinsRevive.gameObject.SetActive(!gem);
+        VipRevive.gameObject.SetActive(showVipRevive);
+        CoinsRevive.gameObject.SetActive(!showVipRevive);
         if (!IsVipRevive)
         {
             // Keep this cost in step with the IsCoinsEnough check in OnClick, which tests the same

@@ -185,26 +185,26 @@ public class UISelectCarForm : BasePopupUI {
 	/// owned, the current choice stays.
 	/// </summary>
 	private void RecommendCar() {
-		List<int> temp = new List<int>();
+		List<int> lockedCars = new List<int>();
 		for (int i = 0; i < DTCarsData.Instance.CarsAmount; i++) {
 			if (PlayerData.IsCarLocked(i)) {
-				temp.Add(i);
+				lockedCars.Add(i);
 			}
 		}
-		if (temp.Count > 0) {
-			Player.ChoseCarId = temp[Random.Range(0, temp.Count)];
+		if (lockedCars.Count > 0) {
+			Player.ChoseCarId = lockedCars[Random.Range(0, lockedCars.Count)];
 		}
 	}
 	
 	private void RecommendRole() {
-		List<int> temp = new List<int>();
+		List<int> lockedRoles = new List<int>();
 		for (int i = 0; i < 5; i++) {
 			if (PlayerData.IsRoleLocked(i)) {
-				temp.Add(i);
+				lockedRoles.Add(i);
 			}
 		}
-		if (temp.Count > 0) {
-			Player.ChoseRoleId = temp[Random.Range(0, temp.Count)];
+		if (lockedRoles.Count > 0) {
+			Player.ChoseRoleId = lockedRoles[Random.Range(0, lockedRoles.Count)];
 		}
 	}
 	
