@@ -74,13 +74,13 @@ public class UITimeRewardForm : BasePopupUI {
 		
 		// The displayed count also has the ADD offset removed, matching the amount GetReward
 		// actually grants.
-		CoinsNum.text = "x"+(GameConfig.TIME_REWARD_LIST[i, 0, 1]-GameConfig.ADD);
+		CoinsNum.text = "x"+(GameConfig.TIME_REWARD_LIST[i, (int)GameConfig.TimeReward.Coins, (int)GameConfig.TimeRewardItemKind.Num]-GameConfig.ADD);
 		
 		EndlessStartSprint.SetActive(false);
 		EndlessComboLastTime.SetActive(false);
 		EndlessScoreAddition.SetActive(false);
 		EndlessRadar.SetActive(false);
-		switch((GameConfig.DailyRewardType)GameConfig.TIME_REWARD_LIST[i, 1, 0])
+		switch((GameConfig.DailyRewardType)GameConfig.TIME_REWARD_LIST[i, (int)GameConfig.TimeReward.DropProps, (int)GameConfig.TimeRewardItemKind.Kind])
 		{
 			case GameConfig.DailyRewardType.EndlessStartSprints:
 				EndlessStartSprint.SetActive(true);
@@ -95,7 +95,7 @@ public class UITimeRewardForm : BasePopupUI {
 				EndlessScoreAddition.SetActive(true);
 				break;
 		}
-		PropsNum.text = "x"+(GameConfig.TIME_REWARD_LIST[i, 1, 1]-GameConfig.ADD);	
+		PropsNum.text = "x"+(GameConfig.TIME_REWARD_LIST[i, (int)GameConfig.TimeReward.DropProps, (int)GameConfig.TimeRewardItemKind.Num]-GameConfig.ADD);	
 		UpdateTimeReward();
 	}
 	public void UpdateTime()
