@@ -114,7 +114,7 @@ public class UIShopForm : BasePopupUI
 		// next row refresh shows the next cost.
 		if(PlayerData.IsCoinsEnough(PlayerData.GetItemsUpgradeCost(buttonId)))
 		{
-			DailyMissionManager.Instance.UpdateMission(GameConfig.DailyMissionType.BuyItems, PlayerData.DailyMissionProgressArr[(int)GameConfig.DailyMissionType.BuyItems]+1, 0f);
+			DailyMissionManager.Instance.UpdateMission(GameConfig.DailyMissionType.BuyItems, PlayerData.DailyMissionProgressArr[GameConfig.DailyMissionType.BuyItems]+1, 0f);
 			StartCoroutine(PlayParticle(ItemsView.Find("ItemBar"+(buttonId+1))));
 			PlayerData.UpdateCoins(PlayerData.Coins-PlayerData.GetItemsUpgradeCost(buttonId));			
 			PlayerData.UpdateItemsUpgradeLevel(buttonId, PlayerData.GetItemsUpgradelevel(buttonId)+1+GameConfig.ADD);
