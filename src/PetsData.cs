@@ -32,13 +32,13 @@ public class PetsData
                 _Instance = new PetsData();
                 // Reads the data file on first access, so the first Instance call does file and
                 // parse work; later calls reuse the loaded data.
-                _Instance.ReadCarsData();
+                _Instance.ReadPetsData();
             }
             return _Instance;
         }
     }
 
-    private void ReadCarsData()
+    private void ReadPetsData()
     {
         JsonData jsonD = JsonMapper.ToObject<JsonData>((Resources.Load("Data/PetsData", typeof(TextAsset)) as TextAsset).text);
         PetsAmount = (int)jsonD["PetsAmount"];
