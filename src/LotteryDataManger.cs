@@ -40,12 +40,12 @@ public class LotteryDataManger : MonoBehaviour {
 			{
 				// Keys are 1-based: "Table1" to "Table{TableAmount}". A missing key throws.
 				jdtable = jd["Table" + (i+1)];
-				string[] str = JsonMapper.ToObject<string[]>(jdtable["RewardType"].ToJson());
-				table.RewardType = new UILotteryForm.LotteryResultType[str.Length];
-				for(int j = 0; j < str.Length; j++)
+				string[] typeNames = JsonMapper.ToObject<string[]>(jdtable["RewardType"].ToJson());
+				table.RewardType = new UILotteryForm.LotteryResultType[typeNames.Length];
+				for(int j = 0; j < typeNames.Length; j++)
 				{
 					// Each name must match an enum member exactly, or Enum.Parse throws.
-					table.RewardType[j] = (UILotteryForm.LotteryResultType)Enum.Parse(typeof(UILotteryForm.LotteryResultType), str[j]);
+					table.RewardType[j] = (UILotteryForm.LotteryResultType)Enum.Parse(typeof(UILotteryForm.LotteryResultType), typeNames[j]);
 				}
 				table.RewardValue = JsonMapper.ToObject<int[]>(jdtable["RewardValue"].ToJson());
 				table.RewardRate = JsonMapper.ToObject<int[]>(jdtable["RewardRate"].ToJson());

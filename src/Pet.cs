@@ -20,12 +20,12 @@ public class Pet : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Parents the pet under obj, resets its transform, and starts the looping fly animation. It
+	/// Parents the pet under parent, resets its transform, and starts the looping fly animation. It
 	/// must be called before doSkill, which needs anim.
 	/// </summary>
-	public void reset(Transform obj)
+	public void reset(Transform parent)
 	{
-		trans.parent = obj;
+		trans.parent = parent;
 		trans.localPosition = Global.VECTOR_ZERO;
 		trans.localEulerAngles = Global.VECTOR_ZERO;
 		trans.localScale = Global.VECTOR_ONE;

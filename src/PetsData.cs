@@ -46,15 +46,15 @@ public class PetsData
         for (int i = 0; i < PetsAmount; ++i)
         {
             // Entries are keyed "Pet1" to "PetN", so array index i maps to key i + 1.
-            JsonData temp = jsonD["Pet" + (i + 1)];
-            AllPetsData[i].Name = (string) temp["Name"];
-            AllPetsData[i].Star = (int)temp["Star"];
-            AllPetsData[i].MaxLevel = (int)temp["MaxLevel"];
+            JsonData petJson = jsonD["Pet" + (i + 1)];
+            AllPetsData[i].Name = (string) petJson["Name"];
+            AllPetsData[i].Star = (int)petJson["Star"];
+            AllPetsData[i].MaxLevel = (int)petJson["MaxLevel"];
             // The text must match a PetSkill name exactly, spelling included, or Enum.Parse
             // throws.
-            AllPetsData[i].Skill = (PetSkill)System.Enum.Parse(typeof(PetsData.PetSkill), (string)temp["PetSkill"]);
-            AllPetsData[i].PSDescribe = (string) temp["PSDescribe"];
-            AllPetsData[i].PSLevelValue = JsonMapper.ToObject<int[]>(temp["PSLevelValue"].ToJson());
+            AllPetsData[i].Skill = (PetSkill)System.Enum.Parse(typeof(PetsData.PetSkill), (string)petJson["PetSkill"]);
+            AllPetsData[i].PSDescribe = (string) petJson["PSDescribe"];
+            AllPetsData[i].PSLevelValue = JsonMapper.ToObject<int[]>(petJson["PSLevelValue"].ToJson());
         }
     }
 

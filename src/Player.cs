@@ -97,10 +97,10 @@ public class Player
     /// <summary>
     /// Integer division drops partial seconds, and the result must fit in an int.
     /// </summary>
-    public static int LongToSecends(long a)
+    public static int LongToSecends(long ticks)
     {
         //一秒 = 10000*1000*100纳秒
-        return (int)(a / 10000000l);
+        return (int)(ticks / 10000000l);
     }
 
 

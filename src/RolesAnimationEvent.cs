@@ -53,10 +53,10 @@ class RolesAnimationEvent : MonoBehaviour
     public void 播放音乐(string musicName)
     {
         // Music is looked up in AudioPlayer.musicNames, and its index is passed to playMusic.
-        int soundId = AudioPlayer.musicNames.IndexOf(musicName);
-        if (soundId > -1)
+        int musicId = AudioPlayer.musicNames.IndexOf(musicName);
+        if (musicId > -1)
         {
-            AudioPlayer.instance.playMusic(soundId);
+            AudioPlayer.instance.playMusic(musicId);
         }
         else
         {

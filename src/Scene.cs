@@ -101,12 +101,12 @@ public class Scene : MonoBehaviour {
             int k = 0;
             for (i = 0; i < toolNum; i++)
             {
-                Item obj = Game.instance.getRandTool();
-                if (null != obj)
+                Item item = Game.instance.getRandTool();
+                if (null != item)
                 {
-                    obj.updateScene(this);
-                    obj.isDynamic = true;
-                    obj.transform.parent = transform;
+                    item.updateScene(this);
+                    item.isDynamic = true;
+                    item.transform.parent = transform;
 
                     // Once slots run out, extras stack on slot 0: 3 slots and 5 tools put the last
                     // two on slot 0. A null from the pool uses no slot.
@@ -116,10 +116,10 @@ public class Scene : MonoBehaviour {
                     }
 
                     k = Random.Range(0, looper.Count);
-                    obj.transform.localPosition = toolItemPos[looper[k]].localPosition;
+                    item.transform.localPosition = toolItemPos[looper[k]].localPosition;
                     looper.RemoveAt(k);
 
-                    obj.reset();
+                    item.reset();
                     Game.canGenerateTool = false;
                 }
             }
@@ -144,12 +144,12 @@ public class Scene : MonoBehaviour {
             int k = 0;
             for (i = 0; i < collectNum; i++)
             {
-                Item obj = Game.instance.getRandCollect();
-                if (null != obj)
+                Item item = Game.instance.getRandCollect();
+                if (null != item)
                 {
-                    obj.updateScene(this);
-                    obj.isDynamic = true;
-                    obj.transform.parent = transform;
+                    item.updateScene(this);
+                    item.isDynamic = true;
+                    item.transform.parent = transform;
 
                     if (looper.Count <= 0)
                     {
@@ -157,10 +157,10 @@ public class Scene : MonoBehaviour {
                     }
 
                     k = Random.Range(0, looper.Count);
-                    obj.transform.localPosition = collectItemPos[looper[k]].localPosition;
+                    item.transform.localPosition = collectItemPos[looper[k]].localPosition;
                     looper.RemoveAt(k);
 
-                    obj.reset();
+                    item.reset();
                     Game.canGenerateCollect = false;
                 }
             }       
@@ -186,12 +186,12 @@ public class Scene : MonoBehaviour {
             int k = 0;
             for (i = 0; i < specialNum; i++)
             {
-                Item obj = Game.instance.getRandSpecial();
-                if (null != obj)
+                Item item = Game.instance.getRandSpecial();
+                if (null != item)
                 {
-                    obj.updateScene(this);
-                    obj.isDynamic = true;
-                    obj.transform.parent = transform;
+                    item.updateScene(this);
+                    item.isDynamic = true;
+                    item.transform.parent = transform;
 
                     if (looper.Count <= 0)
                     {
@@ -199,14 +199,14 @@ public class Scene : MonoBehaviour {
                     }
 
                     k = Random.Range(0,looper.Count);
-                    obj.transform.localPosition = specialItemPos[looper[k]].localPosition;
+                    item.transform.localPosition = specialItemPos[looper[k]].localPosition;
                     looper.RemoveAt(k);
 
-                    obj.reset();
+                    item.reset();
                     Game.canGenerateSpecial = false;
 
                     // Each placed box is reported to Game in turn.
-                    Game.instance.udpateCurBox(obj);
+                    Game.instance.udpateCurBox(item);
                 }
             }
 
