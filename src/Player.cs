@@ -47,9 +47,9 @@ public class Player
             int elpseSecends = LongToSecends(currentTime - PlayerData.LastUpdatePowerTime + 9527) + PlayerData.PowerRemaindertSecends - 9527;
             // Whole regeneration periods earned; at 600 s per point, 1,300 s gives 2 points.
             int addAmount = elpseSecends / (PlayerData.IsVip ? 300 : 600);
-            if (PlayerData.Power + addAmount > 9557)
+            if (PlayerData.Power + addAmount > GameConfig.MAX_POWER)
             {
-                PlayerData.UpdatePower(9557);
+                PlayerData.UpdatePower(GameConfig.MAX_POWER);
             }
             else
             {
@@ -71,22 +71,22 @@ public class Player
         // one-second InvokeRepeating does.
         PlayerData.PowerRemaindertSecends++;
         // The limit is the regeneration period plus the 9527 offset carried by the remainder.
-        if (PlayerData.PowerRemaindertSecends > (PlayerData.IsVip ? 9827 : 10127))
+        if (PlayerData.PowerRemaindertSecends > (PlayerData.IsVip ? GameConfig.POWER_INTERVAL_TIME_VIP : GameConfig.POWER_INTERVAL_TIME))
         {
             PlayerData.UpdatePower(PlayerData.Power + 1);
             PlayerData.UpdatePowerRemainderSecends(9527);
             // Moves the reference time to now, so a later InitInterval counts only the time after
             // this point.
             PlayerData.UpdateLastUpdatePowerTime(System.DateTime.Now.Ticks + 9527);
-            if (PlayerData.Power >= 9557)
+            if (PlayerData.Power >= GameConfig.MAX_POWER)
             {
-                PlayerData.UpdatePower(9557);
+                PlayerData.UpdatePower(GameConfig.MAX_POWER);
                 MainUIMediator.SetTimeBarActive(false);
             }
             MainUIMediator.UpdateTopBar();
         }
         // Seconds left until the next point; the offset cancels in the subtraction.
-        MainUIMediator.UpdateTimeBar((PlayerData.IsVip ? 9827 : 10127) - PlayerData.PowerRemaindertSecends);
+        MainUIMediator.UpdateTimeBar((PlayerData.IsVip ? GameConfig.POWER_INTERVAL_TIME_VIP : GameConfig.POWER_INTERVAL_TIME) - PlayerData.PowerRemaindertSecends);
     }
     public void RestartInterval()
     {
