@@ -29,7 +29,7 @@ public static class Scenes
         Engine.RegisterScene(Splash, BuildSplash);
         Engine.RegisterScene(GameConfig.SCENE_MAIN_UI, BuildLobby);
         Engine.RegisterScene(GameConfig.SCENE_GAME, BuildRace);
-        for (int i = 0; i < 8; i++)
+        for (int i = 0; i < Global.TOTAL_CAR; i++)
         {
             Engine.RegisterPrefab("Car/PlayerCar" + i, typeof(PlayerCar));
             Engine.RegisterPrefab("Car/NpcCar" + i, typeof(NpcCar));

@@ -129,8 +129,8 @@ public class DTCarsData{
 
     public float GetSlineSpeed(int CarId)
     {
-        // Ability index 1 is Speed, so the scroll speed goes up with the Speed upgrade level.
-        int level = PlayerData.GetCarAbilityLevel(CarId, 1);
+        // The scroll speed goes up with the Speed upgrade level.
+        int level = PlayerData.GetCarAbilityLevel(CarId, (int)CarsAbility.Speed);
         return carsData[CarId].SplineSpeed * (1 + (level > 0 ? SplineSpeedAddtion[level - 1] : 0));
     }
 

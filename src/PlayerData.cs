@@ -183,9 +183,9 @@ public class PlayerData
 		LastUpdatePowerTime = long.Parse(PlayerPrefs.GetString(LAST_UPDATE_POWER_TIME,SALT.ToString()));
 		PowerRemaindertSecends = PlayerPrefs.GetInt(POWER_REMAINDER_SECENDS,SALT);
 
-		for(int i = 0;i < 8;i++)
+		for(int i = 0;i < Global.TOTAL_CAR;i++)
 		{
-			for(int j = 0;j < 3;j++)
+			for(int j = 0;j < GameConfig.CARS_ABILITY_AMOUNT;j++)
 			{
 				CarsData[i,j] = PlayerPrefs.GetInt(CARS_DATA + i + j,LEVEL_LOCKED);
 			}
@@ -624,7 +624,7 @@ public class PlayerData
 	public static void UnlockCar(int carId){
 		Player.ChoseCarId = carId;
 		UpdateLastChoseCarId(Player.ChoseCarId+SALT);
-		for(int i = 0;i<3;i++){
+		for(int i = 0;i<GameConfig.CARS_ABILITY_AMOUNT;i++){
 			UpdateCarsData(carId,i,SALT);
 		}
 	}
