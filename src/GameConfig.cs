@@ -165,8 +165,7 @@ public class GameConfig
     /// <summary>
     /// The first column of DAILY_REWARD_DATA uses these values: COST_COINS equals Coins (0), and 1
     /// is GiftPacks. Its 30 rows form blocks of 7, 10, 8 and 5 days, and each block ends with a
-    /// GiftPacks row. The declared size of 30 must match the row count. Nine days pay
-    /// POWER_INTERVAL_TIME coins, so changing that interval also changes those rewards.
+    /// GiftPacks row. The declared size of 30 must match the row count.
     /// </summary>
     [System.Serializable]
     public enum DailyRewardType
@@ -189,15 +188,15 @@ public class GameConfig
         { COST_COINS,10027},
         { 1,9527},
 
-        { COST_COINS,POWER_INTERVAL_TIME},
-        { COST_COINS,POWER_INTERVAL_TIME},
-        { COST_COINS,POWER_INTERVAL_TIME},
-        { COST_COINS,POWER_INTERVAL_TIME},
-        { COST_COINS,POWER_INTERVAL_TIME},
-        { COST_COINS,POWER_INTERVAL_TIME},
-        { COST_COINS,POWER_INTERVAL_TIME},
-        { COST_COINS,POWER_INTERVAL_TIME},
-        { COST_COINS,POWER_INTERVAL_TIME},
+        { COST_COINS,10127},
+        { COST_COINS,10127},
+        { COST_COINS,10127},
+        { COST_COINS,10127},
+        { COST_COINS,10127},
+        { COST_COINS,10127},
+        { COST_COINS,10127},
+        { COST_COINS,10127},
+        { COST_COINS,10127},
         { 1,9528},
 
         { COST_COINS,10227},
@@ -220,11 +219,10 @@ public class GameConfig
     public static readonly int[,] GIFT_PACKS_0 = new int[1, 2] { { 0, 14527 } };
     /// <summary>
     /// In the gift pack tables, the first column uses 0 and 2 through 6, the same numbers
-    /// DailyRewardType uses; 1 never appears. GIFT_PACKS_1 reuses MAX_POWER_COST_COINS as its coin
-    /// amount.
+    /// DailyRewardType uses; 1 never appears.
     /// </summary>
     public static readonly int[,] GIFT_PACKS_1 = new int[3, 2] {
-        { 0 ,MAX_POWER_COST_COINS} ,{ 2  , 9529} , { 3, 9529 }
+        { 0 ,19527} ,{ 2  , 9529} , { 3, 9529 }
     };
     public static readonly int[,] GIFT_PACKS_2 = new int[5, 2]{
         {0,24527},{2,9530},{3,9530},{4,9530},{5,9530}
@@ -295,11 +293,9 @@ public class GameConfig
 
     
     //TIME_REWARD
-    public static readonly int[] TIME_REWARD_TIME = new int[] { 9827,POWER_INTERVAL_TIME,10727,11327,13127};
+    public static readonly int[] TIME_REWARD_TIME = new int[] { 9827,10127,10727,11327,13127};
     /// <summary>
-    /// One row per TIME_REWARD_TIME slot, and each row holds two pairs. The second slot of
-    /// TIME_REWARD_TIME reuses POWER_INTERVAL_TIME, so changing that interval shifts this timer
-    /// too.
+    /// One row per TIME_REWARD_TIME slot, and each row holds two pairs.
     /// </summary>
     public static readonly int[,,] TIME_REWARD_LIST = new int[5, 2, 2] {
         {{0,9827},{5,9528}},
