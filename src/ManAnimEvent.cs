@@ -11,7 +11,7 @@ public class ManAnimEvent : MonoBehaviour
 
     void Awake()
     {
-        trans = base.transform;
+        trans = transform;
         // Disabling stops Update calls only; animation events still reach a disabled component.
         this.enabled = false;
     }
