@@ -234,10 +234,10 @@ public class Boss1 : BaseBoss {
     {
         smallBombRate = Game.boss1SmallBombRate;
         // The game values are stored in tenths of a second: 28 becomes 2.8.
-        bulletInterval = Game.boss1BulletInterval * 1f / 10f;
+        bulletInterval = Game.boss1BulletInterval / 10f;
         threeBombRate = Game.boss1ThreeBombRate;
         twoBombRate = Game.boss1TwoBombRate;
-        attackInterval = Game.boss1AttackInterval * 1f / 10f;
+        attackInterval = Game.boss1AttackInterval / 10f;
         initBlood = Game.boss1InitBlood;
         // The rates are set before base.reset, which may read initBlood.
         base.reset();
