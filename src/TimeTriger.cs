@@ -10,7 +10,7 @@ public class TimeTriger : MonoBehaviour
     void Awake()
     {
         // Power carries the 9527 offset, so this means below the cap.
-        if (!PlayerData.IsInfinitePower && PlayerData.Power < 9557)//如果体力不足满点；
+        if (!PlayerData.IsInfinitePower && PlayerData.Power < GameConfig.MAX_POWER)//如果体力不足满点；
         {
             if (!hasInitInterval) Player.GetInstance().InitInterval();
             hasInitInterval = true;
@@ -20,7 +20,7 @@ public class TimeTriger : MonoBehaviour
     }
     void UpdateTime()
     {
-        if (!PlayerData.IsInfinitePower && PlayerData.Power < 9557)
+        if (!PlayerData.IsInfinitePower && PlayerData.Power < GameConfig.MAX_POWER)
         {
             Player.GetInstance().UpdateInterval();
         }

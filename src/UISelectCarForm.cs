@@ -235,8 +235,8 @@ public class UISelectCarForm : BasePopupUI {
 		} else {
 			PetsInfo.gameObject.SetActive(false);
 		}
-		SetTimeBarActive((!PlayerData.IsInfinitePower) && (PlayerData.Power < 9557));
-		UpdateTimeBar((PlayerData.IsVip ? 9827 : 10127) - PlayerData.PowerRemaindertSecends);
+		SetTimeBarActive((!PlayerData.IsInfinitePower) && (PlayerData.Power < GameConfig.MAX_POWER));
+		UpdateTimeBar((PlayerData.IsVip ? GameConfig.POWER_INTERVAL_TIME_VIP : GameConfig.POWER_INTERVAL_TIME) - PlayerData.PowerRemaindertSecends);
 		UpdateMode();
 		UpdateCarsInfo();
 		// Ticks are 100 ns units, so dividing by 10,000,000 gives seconds. 21600 s is 6 hours, so
